@@ -1,0 +1,151 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Flies left to a random X, fires shootTimes volleys, then leaves to the left while speeding up.
+/// </summary>
+public class HetpackScalawag: Enemy
+{
+	private enum MoveState
+    {
+		MoveToX,
+		Shooting,
+		Leaving
+    }
+
+	private float angle;
+	private Animator anim;
+	private bool animPlayed;
+	public int bulletNumPerShoot;
+	public EnemyBullet bulletPref;
+	private float currentAngle;
+	public float increasingSpeedAmount;
+	public float stayingXPosition;
+	public Vector2 xPositionRange;
+	public GameObject mySprite;
+	private Vector3 randomSpot;
+	public Transform shootPosition;
+	public int shootTimes;
+	private MoveState state;
+	public float bulletShootAngle = 45f;
+	public float moveToXSpeed = 1f;
+	public float pauseTimeBeforeShoot = 1f;
+	public float shootInterval = 1f;
+
+	private void Start()
+	{
+		// The inspector value of stayingXPosition is always replaced by a roll inside
+		// xPositionRange.
+		this.stayingXPosition = UnityEngine.Random.Range(this.xPositionRange.x, this.xPositionRange.y);
+		this.anim = this.mySprite.GetComponent<Animator>();
+		this.state = MoveState.MoveToX;
+		this.SetInitialTarget();
+		// Keeps the spawn X but moves the enemy to a random height between -3 and 4.5.
+		this.randomSpot = new Vector3(base.transform.position.x, UnityEngine.Random.Range(-3f, 4.5f), 0f);
+		base.transform.position = this.randomSpot;
+	}
+
+	private void FixedUpdate()
+	{
+		if (this.state == MoveState.MoveToX)
+		{
+			this.MoveToX();
+			return;
+		}
+		if (this.state == MoveState.Leaving)
+		{
+			this.Leaving();
+		}
+	}
+
+	private IEnumerator PlayAnimTimer()
+	{
+		yield return new WaitForSeconds(2f);
+		this.animPlayed = false;
+		yield break;
+	}
+
+	private void Update()
+	{
+		if (this.state == MoveState.Leaving)
+		{
+			// Speed grows by increasingSpeedAmount per second, and only while leaving.
+			this.speed += this.increasingSpeedAmount * Time.deltaTime;
+		}
+	}
+
+	private void MoveToX()
+	{
+		Vector3 position = base.transform.position;
+		position.x -= this.moveToXSpeed * Time.fixedDeltaTime;
+		// Uses <= so that an overshoot within one step is clamped back onto the target X.
+		if (position.x <= stayingXPosition)
+		{
+			position.x = this.stayingXPosition;
+			this.state = MoveState.Shooting;
+			base.transform.position = position;
+			// This is started once, because the state has already left MoveToX.
+			base.StartCoroutine(Shooting());
+			return;
+		}
+		base.transform.position = position;
+	}
+
+	private IEnumerator Shooting()
+	{
+        yield return new WaitForSeconds(this.pauseTimeBeforeShoot);
+		for (int i = 0; i < this.shootTimes; i++)
+		{
+			this.ShootOnce();
+			yield return new WaitForSeconds(this.shootInterval);
+		}
+
+		this.state = MoveState.Leaving;
+		yield break;
+	}
+
+	private void Leaving()
+	{
+		Vector3 position = base.transform.position;
+		position.x -= this.speed * Time.fixedDeltaTime;
+		base.transform.position = position;
+	}
+
+	private void ShootOnce()
+	{
+		// Limits the shoot trigger to once per 2 seconds, however short shootInterval is.
+		if (!this.animPlayed)
+		{
+			this.anim.SetTrigger("shoot");
+			this.animPlayed = true;
+			base.StartCoroutine(PlayAnimTimer());
+		}
+		// Only counts of 1 and 3 fire anything. Any other bulletNumPerShoot fires no bullets.
+		if (this.bulletNumPerShoot == 3)
+		{
+			// Spreads the fan evenly. With 45°, the step is 22.5° and the first shot points at
+			// -202.5°, so the bullets leave at 157.5°, 180° and 202.5°, centred on straight left.
+			this.angle = this.bulletShootAngle / 180f * 3.1415927f / ((float)Mathf.Max(this.bulletNumPerShoot - 1, 1));
+			this.currentAngle = -3.1415927f - this.bulletShootAngle / 2f / 180f * 3.1415927f;
+			for (int i = 0; i < this.bulletNumPerShoot; i++)
+			{
+				Vector2 a;
+				a.y = Mathf.Sin(this.currentAngle);
+				a.x = Mathf.Cos(this.currentAngle);
+				Object.Instantiate<EnemyBullet>(this.bulletPref).Shoot(this.shootPosition.position, a, null, null);
+				this.currentAngle += this.angle;
+			}
+			return;
+		}
+		if (this.bulletNumPerShoot == 1)
+		{
+			this.angle = this.bulletShootAngle / 1f * 3.1415927f / ((float)Mathf.Max(this.bulletNumPerShoot - 1, 1));
+			this.currentAngle = -3.1415927f - this.bulletShootAngle / 1f / 1f * 3.1415927f;
+			Vector2 a2;
+			a2.y = Mathf.Sin(this.currentAngle);
+			a2.x = Mathf.Cos(this.currentAngle);
+			Object.Instantiate<EnemyBullet>(this.bulletPref).Shoot(this.shootPosition.position, a2, null, null);
+		}
+	}
+}

@@ -156,10 +156,13 @@ public class EnemySpawner_S1L1: MonoBehaviour
 			this.FlyingFishFunction();
 			return;
 		}
-		// This is reached every frame after wave 5, so YouWon runs and a new waitToWin starts on
-		// each frame. It needs an object named Ship.
-		GameObject.Find("Ship").GetComponent<ShipMovement>().YouWon();
-        StartCoroutine(this.waitToWin());
+		// This is reached every frame after wave 5; the win runs once. It needs an object named Ship.
+		ShipMovement ship = GameObject.Find("Ship").GetComponent<ShipMovement>();
+		if (!ship.Won)
+		{
+			ship.YouWon();
+			StartCoroutine(this.waitToWin());
+		}
 	}
 
 	private IEnumerator waitToWin(){

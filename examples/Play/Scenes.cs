@@ -215,4 +215,98 @@ public static class Scenes
         Host.RegisterResource("HealthPickup", prefab);
         return pickup;
     }
+
+    public static HetpackScalawag Jetpack()
+    {
+        var jetpack = Enemy<HetpackScalawag>("HetpackScalawag", "Jetpack", 5, 2, 1);
+        jetpack.bulletPref = EnemyBullet();
+        jetpack.bulletNumPerShoot = 3;
+        jetpack.shootTimes = 2;
+        jetpack.xPositionRange = new Vector2(2, 6);
+        jetpack.moveToXSpeed = 2;
+        jetpack.increasingSpeedAmount = 2;
+        jetpack.mySprite = Child("Sprite", jetpack.gameObject);
+        jetpack.mySprite.AddComponent<Animator>();
+        jetpack.shootPosition = Child("ShootPosition", jetpack.gameObject, -0.5f).transform;
+        return jetpack;
+    }
+
+    /// <summary>The trigger left of the screen that removes enemies and their bullets.</summary>
+    public static void BackCollider()
+    {
+        var back = new GameObject("BackCollider") { tag = "BackCollider" };
+        back.transform.position = new Vector3(-13, 0);
+        back.AddComponent<BoxCollider2D>().size = new Vector2(2, 30);
+        back.GetComponent<BoxCollider2D>().isTrigger = true;
+        back.AddComponent<backCollider>();
+    }
+
+    /// <summary>The health, energy and fuel bars.</summary>
+    public static void Hud()
+    {
+        var hud = new GameObject("HUD");
+        hud.AddComponent<HealthManager>().healthSlider = Bar("HealthBar", hud, 100);
+        hud.AddComponent<EnergyManager>().energySlider = Bar("EnergyBar", hud, 14);
+        hud.AddComponent<FuelManager>().fuelSlider = Bar("FuelBar", hud, 100);
+    }
+
+    static Slider Bar(string name, GameObject parent, float max)
+    {
+        var slider = Child(name, parent).AddComponent<Slider>();
+        slider.maxValue = max;
+        return slider;
+    }
+
+    /// <summary>The ship's abilities: the Polly Bomb dash with its fire effect, and the Scrap
+    /// Barrage pellets.</summary>
+    public static ShipAbilities Abilities(ShipAttacking ship)
+    {
+        var abilities = ship.gameObject.AddComponent<ShipAbilities>();
+        abilities.FireEffect = Child("FireEffect", ship.gameObject, -1);
+        abilities.FireEffect.AddComponent<ParticleSystem>();
+        abilities.FireEffect.SetActive(false);
+        abilities.spawnPoint = ship.spawnPos;
+        abilities.ShotgunPellet = PlayerBullet();
+        abilities.distanceToLaunch = 6;
+        abilities.launchSpeed = 20;
+        abilities.returnSpeed = 10;
+        return abilities;
+    }
+
+    /// <summary>The level selection: the persistent managers and the Stage 1 Level 1 button.</summary>
+    public static Button Selection()
+    {
+        Camera();
+        PersistentManagers();
+        var selection = new GameObject("LevelSelection").AddComponent<LevelSelection>();
+        return Button("S1Level1", selection.gameObject, selection.S1Level1);
+    }
+
+    /// <summary>Stage 1 Level 1: the ship, its HUD and menu, and the scripted five-wave spawner.</summary>
+    public static EnemySpawner_S1L1 Level1()
+    {
+        Camera();
+        Abilities(Ship());
+        Hud();
+        var menu = Menu();
+        BackCollider();
+        HealthPickup();
+        var spawner = new GameObject("EnemySpawner").AddComponent<EnemySpawner_S1L1>();
+        spawner.transform.position = new Vector3(11, 0);
+        spawner.wave = 1;
+        spawner.TotalWaves = 5;
+        spawner.JetPack = Jetpack().gameObject;
+        spawner.spawnAmount = 1;
+        spawner.spawnTime = 3;
+        spawner.spawnTimeW2 = 2;
+        spawner.FlyingFishFighter = FlyingFish().gameObject;
+        spawner.spawnAmountFlyingFish = 1;
+        spawner.spawnTimeFlyingFish = 4;
+        spawner.spawnTimeFlyingFishW2 = 3;
+        spawner.wave1Time = 12;
+        spawner.waveIntervals = 12;
+        spawner.totalLevelTime = 60;
+        spawner.WonButton = menu.wonButtonRef;
+        return spawner;
+    }
 }

@@ -20,6 +20,26 @@ public abstract class GameTest : IDisposable
 
     public void Dispose() => Directory.Delete(folder, true);
 
+    /// <summary>A level as its scene holds it: the persistent managers, camera, ship, menu and
+    /// the health pickup in Resources.</summary>
+    protected static ShipAttacking Level()
+    {
+        Scenes.PersistentManagers();
+        Scenes.Camera();
+        var ship = Scenes.Ship();
+        Scenes.Menu();
+        Scenes.HealthPickup();
+        return ship;
+    }
+
+    /// <summary>Steps past the 4 s intro and grabs the ship with the mouse.</summary>
+    protected static void Grab(ShipAttacking ship)
+    {
+        Host.StepSeconds(4.1f);
+        Mouse(ship.transform.position);
+        Host.Step();
+    }
+
     /// <summary>The mouse from the next frame on, over a world point.</summary>
     protected static void Mouse(Vector3 world, bool held = true) => Input.SetMouse(Camera.main.WorldToScreenPoint(world), held);
 }

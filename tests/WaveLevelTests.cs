@@ -6,11 +6,7 @@ public class WaveLevelTests : GameTest
     [Fact]
     public void AWaveSpawnsAFishThatTheHeldShipShootsDownAndItsWorthIsPaid()
     {
-        var save = Scenes.PersistentManagers();
-        Scenes.Camera();
-        var ship = Scenes.Ship();
-        Scenes.HealthPickup();
-        var menu = Scenes.Menu();
+        var ship = Level();
         var waves = new GameObject("WaveManager").AddComponent<WaveManager>();
         var spawn = waves.gameObject.AddComponent<SpawnMethodUniformRandom>();
         spawn.enemyPref = Scenes.FlyingFish().gameObject;
@@ -19,10 +15,8 @@ public class WaveLevelTests : GameTest
         spawn.spawnRangeUpRight = new Vector2(6, 1);
         waves.waves.Add(new WaveManager.Wave { waveLength = 60, spawnMethods = { spawn } });
 
-        Host.StepSeconds(4.1f);
+        Grab(ship);
         var fish = waves.MaxEnemies["FlyingFish"][0].GetComponent<FlyingFishFighter>();
-        Mouse(ship.transform.position);
-        Host.Step();
         Assert.True(ship.GetComponent<ShipMovement>().touchingShip);
 
         Assert.True(Host.StepUntil(() =>
@@ -31,8 +25,8 @@ public class WaveLevelTests : GameTest
             return !fish;
         }, 60 * 20));
         Assert.True(fish.health <= 0);
-        Assert.Equal(110, save.Currency);
-        Assert.Equal(10, menu.currencySumThisRun);
+        Assert.Equal(110, GameSaveManager.Instance.Currency);
+        Assert.Equal(10, InGameMenu.Instance.currencySumThisRun);
         Assert.Empty(waves.MaxEnemies["FlyingFish"]);
         Assert.Empty(Host.Errors);
     }

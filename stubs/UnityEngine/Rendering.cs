@@ -133,6 +133,8 @@ namespace UnityEngine
     {
         /// <summary>How many blits went through this material.</summary>
         public int blits;
+        /// <summary>The source of the last blit through this material (Blit sets it as _MainTex).</summary>
+        public RenderTexture mainTexture;
     }
 
     public class RenderTexture : Object
@@ -147,7 +149,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(RenderTexture source, RenderTexture dest, Material mat = null) { if (mat != null) mat.blits++; }
+        public static void Blit(RenderTexture source, RenderTexture dest, Material mat = null) { if (mat != null) { mat.blits++; mat.mainTexture = source; } }
     }
 
     public static class Gizmos

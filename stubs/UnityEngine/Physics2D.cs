@@ -180,7 +180,7 @@ namespace UnityEngine
             foreach (var c in Colliders(layerMask))
             {
                 float d = dir == Vector2.zero ? (c.DistanceTo(origin) <= radius ? (c.Center - origin).magnitude : float.PositiveInfinity) : c.Cast(origin, dir, radius);
-                if (d <= distance) hits.Add(new RaycastHit2D { collider = c, distance = d });
+                if (d <= distance && d < float.PositiveInfinity) hits.Add(new RaycastHit2D { collider = c, distance = d });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using P = UnityEngine.TouchPhase;
@@ -6,6 +7,39 @@ public class ShipControlTests : GameTest
 {
     static void Near(Vector3 e, Vector3 a) => Assert.True((e - a).magnitude < 1e-3f, a + " not " + e);
     static void Touch(Vector3 w, P p) => Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(w), phase = p });
+
+    static Transform Group => GameObject.Find("BulletGroup").transform;
+
+    static ShipAttacking Ship(string primary, string secondary = "none", int energy = 0)
+    {
+        var save = Scenes.PersistentManagers();
+        Host.Step();
+        save.CurrentPrimaryWeaponID = primary;
+        save.CurrentSecondaryWeaponID = secondary;
+        save.SetUpgradeLevel("Damage", 2);
+        save.SetUpgradeLevel("Total Energy", energy);
+        Scenes.Camera();
+        var s = Scenes.Ship();
+        Scenes.Menu();
+        s.boomerang = Host.Prefab("Boomerang");
+        s.boomerang.AddComponent<newBoomerang>();
+        var b = Scenes.Child("Blade", s.boomerang).AddComponent<BulletScript>();
+        b.gameObject.AddComponent<CircleCollider2D>().isTrigger = b.isBoomer = true;
+        b.damage = 1;
+        b.tagToCollideWith = new[] { "Enemy" };
+        return s;
+    }
+
+    static Enemy Target(float x, float y = 0, string tag = "Enemy")
+    {
+        var go = new GameObject("Target") { tag = tag, layer = Scenes.EnemyLayer };
+        go.transform.position = new Vector3(x, y);
+        Scenes.Body<CircleCollider2D>(go);
+        var e = go.AddComponent<Enemy>();
+        e.health = 100;
+        e.damageSprite = go.AddComponent<SpriteRenderer>();
+        return e;
+    }
 
     [Fact]
     public void MouseFliesTheShipAfterTheIntroAndReleaseSlowsTime()
@@ -60,5 +94,45 @@ public class ShipControlTests : GameTest
         Host.Step(2);
         Assert.False(t.GetComponent<ShipMovement>().touchingShip);
         Near(new Vector3(-5, 0), t.position);
+    }
+
+    [Theory, InlineData("Basic Cannon", 7, "0"), InlineData("Vulcan Repeater", 18, "0"), InlineData("Tri Shot", 12, "0 7 353"), InlineData("Boomerang", 1, "0")]
+    public void TheSavedPrimaryFiresAtItsRateWhileHeld(string gun, int shots, string angles)
+    {
+        var s = Ship(gun);
+        Grab(s);
+        Host.StepSeconds(1.5f);
+        Assert.Equal(shots, Group.childCount);
+        Assert.Equal(angles, string.Join(" ", Group.Cast<Transform>().Select(b => Mathf.RoundToInt(b.eulerAngles.z)).Distinct().OrderBy(a => a)));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Theory, InlineData("Basic Cannon", 100), InlineData("Boomerang", 97)]
+    public void AShotDamagesTaggedTargetsByTheUpgradeAndOnlyABoomerPassesThrough(string gun, float behind)
+    {
+        var s = Ship(gun);
+        var (other, first, second) = (Target(1, 0, "Untagged"), Target(3), Target(5));
+        Grab(s);
+        Host.StepUntil(() => Group.childCount > 0, 99);
+        Mouse(Vector3.zero, false);
+        Host.StepSeconds(8);
+        Assert.Equal(new[] { 100, 97, behind }, new[] { other.health, first.health, second.health });
+    }
+
+    [Fact]
+    public void NothingFiresWhileTheShipIsNotHeldOrTimeIsSlowed()
+    {
+        var s = Ship("Vulcan Repeater");
+        Host.StepSeconds(3.5f);
+        Mouse(s.transform.position);
+        Host.StepSeconds(2);
+        Assert.True(s.GetComponent<ShipMovement>().touchingShip);
+        Assert.Equal(0.25f, Time.timeScale);
+        Mouse(Vector3.zero, false);
+        Host.Step();
+        Mouse(new Vector3(0, 3));
+        Host.StepSeconds(1);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0, Group.childCount);
     }
 }

@@ -195,7 +195,8 @@ public GameObject SecondaryFireButton;
     }
 
     // The active flags are rebuilt from the selected name every frame, so only one primary flag is
-    // on. A name with no case leaves the flags as they were.
+    // on. A name with no case leaves the flags as they were. The secondary flags are rebuilt in
+    // primary mode too, so HasEnoughEnergyForSecondary judges the equipped secondary from the start.
     if (usingPrimaryWeapons) {
       switch (selectedPrimaryGun) {
       case "Basic Cannon":
@@ -215,7 +216,7 @@ public GameObject SecondaryFireButton;
         boomerangActive = true;
         break;
       }
-    } else {
+    }
       switch (selectedSecondaryGun) {
       case "Dumbfire Rockets":
         TurnOffAllSecondaryGuns();
@@ -238,7 +239,6 @@ public GameObject SecondaryFireButton;
         steamLazerActive = true;
         break;
       }
-    }
 
     if (usingPrimaryWeapons) {
 

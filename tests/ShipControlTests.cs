@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using P = UnityEngine.TouchPhase;
 
@@ -27,7 +28,46 @@ public class ShipControlTests : GameTest
         b.gameObject.AddComponent<CircleCollider2D>().isTrigger = b.isBoomer = true;
         b.damage = 1;
         b.tagToCollideWith = new[] { "Enemy" };
+        var r = Pf<dumbfireRocket>("Rocket");
+        r.damage = 6;
+        r.blastRadius = 2;
+        r.mySprite = r.gameObject.AddComponent<SpriteRenderer>();
+        r.Explosion = Scenes.Effect("Explosion");
+        s.dumbfireRockets = r.gameObject;
+        var p = Pf<ParrotBullet>("Parrot");
+        p.damage = 6;
+        p.blastRadius = 2;
+        p.bulletSpeed = 10;
+        p.explosion = r.Explosion;
+        p.gameObject.AddComponent<SpriteRenderer>();
+        s.parrotLauncher = p.gameObject;
+        var h = Pf<HeavyCannon>("Heavy");
+        h.damage = 6;
+        h.bulletSpeed = 1;
+        s.heavyCannon = h.gameObject;
+        var sh = Scenes.Body<CircleCollider2D>(Host.Prefab("Shield"), 6, true).gameObject;
+        sh.AddComponent<BubbleShield>().shieldGraphicRef = sh.AddComponent<SpriteRenderer>();
+        s.bubbleShield = sh;
+        var l = Pf<SteamLazer>("Lazer");
+        l.LM = 1 << Scenes.EnemyLayer;
+        s.steamLazer = l.gameObject;
+        s.steamLazerChargingEffect = Host.Prefab("Charge");
+        foreach (var g in new[] { s.steamLazer, s.steamLazer, s.steamLazerChargingEffect }) Scenes.Child("Steam", g).AddComponent<ParticleSystem>();
         return s;
+    }
+
+    static T Pf<T>(string name) where T : Component
+    {
+        var p = Host.Prefab(name);
+        p.AddComponent<Rigidbody2D>().gravityScale = 0;
+        return p.AddComponent<T>();
+    }
+
+    static Button UI()
+    {
+        var ui = new GameObject("LevelUI");
+        ui.AddComponent<Animator>();
+        return Scenes.Button("Switch", ui, ui.AddComponent<LevelUI>().OnSwitchWeaponClicked);
     }
 
     static Enemy Target(float x, float y = 0, string tag = "Enemy")
@@ -134,5 +174,104 @@ public class ShipControlTests : GameTest
         Host.StepSeconds(1);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, Group.childCount);
+    }
+
+    [Fact]
+    public void TheSwitchButtonFiresARocketThatBlastsAroundItsHitAndGoesBackToPrimary()
+    {
+        var s = Ship("Basic Cannon", "Dumbfire Rockets");
+        var b = UI();
+        var (hit, near, far) = (Target(1), Target(1, 1.5f), Target(1, 3));
+        Grab(s);
+        b.Click();
+        Host.Step(8);
+        Assert.Equal(new[] { 92, 92, 100f }, new[] { hit.health, near.health, far.health });
+        Assert.True(s.usingPrimaryWeapons);
+        Assert.InRange(s.GetComponent<ShipStats>().energy, 1, 1.1f);
+        Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void SpaceLaunchesAParrotThatHomesOnTheNearestEnemy()
+    {
+        var s = Ship("Basic Cannon", "Parrot Launcher");
+        UI();
+        var (near, far) = (Target(2, 3), Target(8, -3));
+        Grab(s);
+        Input.PressKey(KeyCode.Space);
+        Host.StepSeconds(1);
+        Assert.Equal(new[] { 92, 100f }, new[] { near.health, far.health });
+    }
+
+    [Fact]
+    public void TheSKeyFiresTheHeavyCannonThatHitsOnItsHalfSecondTicks()
+    {
+        var s = Ship("Basic Cannon", "Heavy Cannon", 1);
+        var e = Target(-0.5f, 1.2f);
+        Grab(s);
+        Input.PressKey(KeyCode.S);
+        Host.StepSeconds(0.45f);
+        Assert.Equal(100, e.health);
+        Host.StepSeconds(0.1f);
+        Assert.Equal(96, e.health);
+        Host.StepSeconds(0.5f);
+        Assert.Equal(92, e.health);
+    }
+
+    [Fact]
+    public void TheBubbleShieldEatsEnemyBulletsAndKeepsTheShipInvincibleForItsTime()
+    {
+        var s = Ship("Basic Cannon", "Bubble Shield", 2);
+        var st = s.GetComponent<ShipStats>();
+        var b = UI();
+        Grab(s);
+        b.Click();
+        var bullet = Object.Instantiate(Scenes.EnemyBullet());
+        Host.Step();
+        bullet.Shoot(s.transform.position + new Vector3(0.5f, 9), Vector2.down);
+        Host.StepSeconds(1);
+        Assert.True(!bullet && st.Invincible);
+        Host.StepSeconds(3.8f);
+        Assert.True(st.Invincible);
+        Host.StepSeconds(0.3f);
+        Assert.False(st.Invincible);
+        Assert.Equal(0, s.grouper.transform.childCount);
+    }
+
+    [Fact]
+    public void TheSteamLazerBeamsAfterItsChargeAndFreesTheNextShotWhenItEnds()
+    {
+        var s = Ship("Basic Cannon", "Steam Lazer", 5);
+        var st = s.GetComponent<ShipStats>();
+        var e = Target(3, 0.8f);
+        Grab(s);
+        Input.PressKey(KeyCode.S);
+        Host.StepSeconds(0.9f);
+        Assert.Equal(100, e.health);
+        Assert.InRange(st.energy, 9, 9.5f);
+        Input.PressKey(KeyCode.S);
+        Host.StepSeconds(1);
+        Assert.InRange(st.energy, 9.5f, 10);
+        Host.StepSeconds(3.2f);
+        Assert.InRange(e.health, 45, 48);
+        Input.PressKey(KeyCode.S);
+        Host.Step();
+        Assert.InRange(st.energy, 6.5f, 7);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TooLittleEnergyFiresNothingAndShowsEnergyNotEnough()
+    {
+        var s = Ship("Basic Cannon", "Heavy Cannon");
+        UI();
+        Grab(s);
+        Input.PressKey(KeyCode.Space);
+        Host.Step(2);
+        Assert.True(s.usingPrimaryWeapons);
+        Assert.Equal(4, s.GetComponent<ShipStats>().energy);
+        Assert.Equal(new[] { "EnergyNotEnough" }, GameObject.Find("LevelUI").GetComponent<Animator>().firedTriggers);
+        Assert.Null(GameObject.Find("Heavy(Clone)"));
     }
 }

@@ -143,6 +143,7 @@ public class ShipControlTests : GameTest
         Grab(s);
         Host.StepSeconds(1.5f);
         Assert.Equal(shots, Group.childCount);
+        Assert.False(s.SecondaryFireButton.activeSelf);
         Assert.Equal(angles, string.Join(" ", Group.Cast<Transform>().Select(b => Mathf.RoundToInt(b.eulerAngles.z)).Distinct().OrderBy(a => a)));
         Assert.Empty(Host.Errors);
     }
@@ -262,6 +263,20 @@ public class ShipControlTests : GameTest
     }
 
     [Fact]
+    public void SwitchGunsCyclesTheChosenWeaponInItsFixedOrder()
+    {
+        var s = Level();
+        var seen = "";
+        for (int i = 0; i < 9; i++)
+        {
+            if (i == 5) s.switchGunType();
+            s.switchGuns();
+            seen += (s.usingPrimaryWeapons ? s.selectedPrimaryGun : s.selectedSecondaryGun)[0];
+        }
+        Assert.Equal("VTSBBPHBD", seen);
+    }
+
+    [Fact]
     public void TooLittleEnergyFiresNothingAndShowsEnergyNotEnough()
     {
         var s = Ship("Basic Cannon", "Heavy Cannon");
@@ -273,5 +288,60 @@ public class ShipControlTests : GameTest
         Assert.Equal(4, s.GetComponent<ShipStats>().energy);
         Assert.Equal(new[] { "EnergyNotEnough" }, GameObject.Find("LevelUI").GetComponent<Animator>().firedTriggers);
         Assert.Null(GameObject.Find("Heavy(Clone)"));
+    }
+
+    static AbilityManager Abilities(ShipAttacking s)
+    {
+        var m = new GameObject("Abilities").AddComponent<AbilityManager>();
+        m.SA = Scenes.Abilities(s);
+        m.ability1Slider = m.gameObject.AddComponent<Slider>();
+        Grab(s);
+        Scenes.Button("Cast", m.gameObject, m.Ability1Clicked).Click();
+        return m;
+    }
+
+    [Fact]
+    public void TheAbilityButtonCastsThePollyBombDashAndTheSliderRecharges()
+    {
+        var s = Level();
+        var (st, sm, t) = (s.GetComponent<ShipStats>(), s.GetComponent<ShipMovement>(), s.transform);
+        var m = Abilities(s);
+        Host.Step();
+        Assert.True(st.Invincible && !sm.controlable);
+        Assert.True(Host.StepUntil(() => t.position.x >= 3.5f, 20));
+        Assert.True(Host.StepUntil(() => sm.controlable, 60));
+        Assert.False(st.Invincible);
+        Assert.InRange(m.SA.FireEffect.GetComponent<ParticleSystem>().emission.rateOverTime.constant, 0, 999);
+        Host.StepSeconds(2.1f);
+        Assert.False(m.SA.FireEffect.activeSelf || m.ability1Ready);
+        Host.StepSeconds(2.1f);
+        Assert.True(m.ability1Ready);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AClickWhileRechargingCastsNothing()
+    {
+        var m = Abilities(Level());
+        Host.StepSeconds(2);
+        var v = m.ability1Slider.value;
+        Scenes.Button("Cast", m.gameObject, m.Ability1Clicked).Click();
+        Host.Step();
+        Assert.False(m.SA.GetComponent<ShipStats>().Invincible);
+        Assert.True(m.ability1Slider.value > v);
+    }
+
+    [Theory, InlineData(0, 60), InlineData(1, 48)]
+    public void ScrapBarrageFiresFourOrFiveFansOfTwelvePellets(int seed, int pellets)
+    {
+        var a = Scenes.Abilities(Level());
+        Host.Step();
+        Random.InitState(seed);
+        a.CastScrapBarrage();
+        Host.StepSeconds(0.5f);
+        var z = GameObject.FindGameObjectsWithTag("Bullet").Select(b => Mathf.RoundToInt(b.transform.eulerAngles.z)).ToList();
+        Assert.Equal(pellets, z.Count);
+        Assert.Equal(pellets / 12, z.Count(x => x == 42));
+        Assert.Equal(pellets / 12, z.Count(x => x == 325));
     }
 }

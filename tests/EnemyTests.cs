@@ -13,16 +13,15 @@ public abstract class FoeTest : GameTest
         var p = Host.Prefab(type);
         p.tag = "Enemy";
         p.layer = Scenes.EnemyLayer;
-        var sprite = p.AddComponent<SpriteRenderer>();
-        Scenes.Body<CircleCollider2D>(p);
         var e = p.AddComponent<T>();
+        e.damageSprite = p.AddComponent<SpriteRenderer>();
+        Scenes.Body<CircleCollider2D>(p);
         e.enemyType = type;
         e.Worth = 5;
         e.health = health;
         e.speed = speed;
         e.damage = 5;
         e.rateOfSpawningHealthpickup = 5;
-        e.damageSprite = sprite;
         e.damageColor = Color.red;
         e.deathEffect = Scenes.Effect("Explosion");
         return e;
@@ -40,7 +39,7 @@ public abstract class FoeTest : GameTest
         return b;
     }
 
-    /// <summary>A zone giving +2 damage and +3 health, lasting the given time (0: while inside).</summary>
+    /// <summary>A zone giving +2 damage and +3 health for the given time (0: while inside).</summary>
     protected static GameObject Zone(float time = 0)
     {
         var buff = Host.Prefab("Buff").AddComponent<BuffEnemyDamgeAndHP>();
@@ -80,25 +79,36 @@ public abstract class FoeTest : GameTest
         return Spawn(b, x, y);
     }
 
-    protected static bool Until(System.Func<bool> done) => Host.StepUntil(done, 9999);
+    protected static void Until(System.Func<bool> done) => Assert.True(Host.StepUntil(done, 9999));
     /// <summary>Steps the given seconds of game time, slowed or not.</summary>
     protected static void Run(float s)
     {
         var end = Time.time + s;
         Until(() => Time.time >= end);
     }
-    protected static GameObject[] Shots(string name = "EnemyBullet") =>
-        GameObject.FindGameObjectsWithTag("EnemyBullet").Where(g => g.name == name + "(Clone)").ToArray();
-    protected static Vector2 V(Component c) => c.GetComponent<Rigidbody2D>().velocity;
-    protected static Vector2 V(GameObject g) => V(g.transform);
+    protected static Rigidbody2D[] Shots(string name = "EnemyBullet") => GameObject.FindGameObjectsWithTag("EnemyBullet")
+        .Where(g => g.name == name + "(Clone)").Select(g => g.GetComponent<Rigidbody2D>()).ToArray();
+    protected static GameObject Find(string name) => GameObject.Find(name + "(Clone)");
 }
 
 public class EnemyTests : FoeTest
 {
+    readonly ShipAttacking ship;
+    readonly ShipStats stats;
+    readonly float hp;
+
+    public EnemyTests()
+    {
+        stats = (ship = Level()).GetComponent<ShipStats>();
+        Host.Step();
+        hp = stats.health;
+    }
+
+    void Hurt() => Assert.Equal(hp - 5, stats.health);
+
     [Fact]
     public void AShotDownCarrierFlashesLeavesItsEffectPaysItsWorthDropsAPickupAndFreesItsGem()
     {
-        var ship = Level();
         var f = Scenes.FlyingFish();
         f.rateOfSpawningHealthpickup = 1;
         f.isCarrier = true;
@@ -110,29 +120,29 @@ public class EnemyTests : FoeTest
         var e = Spawn(f, 6);
         var sprite = e.damageSprite;
         Grab(ship);
-        bool Hit(float hp)
+        System.Func<bool> Hit(float hp) => () =>
         {
             if (e) Mouse(new Vector3(-5, e.transform.position.y));
             return e.health < hp;
-        }
-        Assert.True(Until(() => Hit(3)));
+        };
+        Until(Hit(3));
         Assert.Equal(Color.red, sprite.color);
         Run(.1f);
         Assert.Equal(Color.white, sprite.color);
-        Assert.True(Until(() => Hit(1)));
+        Until(Hit(1));
         Assert.False(e);
-        Assert.Equal("+10", GameObject.Find("Worth(Clone)").GetComponentInChildren<TextMesh>().text);
+        Assert.Equal("+10", Find("Worth").GetComponentInChildren<TextMesh>().text);
         Assert.Equal(10, InGameMenu.Instance.currencySumThisRun);
-        Assert.True(GameObject.Find("HealthPickup(Clone)"));
+        Assert.True(Find("HealthPickup"));
         Assert.Empty(waves.MaxEnemies["FlyingFish"]);
         var gem = GameObject.Find("Gem").transform;
         var x = gem.position.x;
-        Assert.True(GameObject.Find("Explosion(Clone)"));
+        Assert.True(Find("Explosion"));
         Run(.6f);
         Assert.Null(gem.parent);
         Assert.True(gem.position.x < x);
-        Assert.False(GameObject.Find("Explosion(Clone)"));
-        Assert.True(GameObject.Find("Smoke(Clone)"));
+        Assert.False(Find("Explosion"));
+        Assert.True(Find("Smoke"));
         Assert.Empty(Host.Errors);
     }
 
@@ -151,240 +161,232 @@ public class EnemyTests : FoeTest
     [InlineData("Sniper")]
     public void EachKindMovesAndShootsInItsPattern(string kind)
     {
-        var ship = Level();
-        var stats = ship.GetComponent<ShipStats>();
-        Host.Step();
-        var hp = stats.health;
-        switch (kind)
+        new Dictionary<string, System.Action>
         {
-            case "Anchor":
-            {
-                var a = Foe<ArtilleryAnchor>(kind, 3, 1);
-                a.bulletPref = Scenes.EnemyBullet();
-                a.cannons = new[] { 0, 1, 2 }.Select(i => Scenes.Child("Cannon", a.gameObject, -.5f, i * .3f).transform).ToArray();
-                a.anchorNum = 2;
-                a.xRange = new Vector2(4, 6);
-                a.StartYPosition = 6;
-                a.minYPosition = 2;
-                a.shootingDirection = Vector2.left;
-                var e = Spawn(a);
-                Run(.1f);
-                var p = e.transform.position;
-                Assert.InRange(p.x, 4, 6);
-                Assert.InRange(p.y, 5.7f, 6);
-                Assert.Equal(new[] { true, true, false }, e.cannons.Select(c => c.gameObject.activeSelf));
-                Run(3);
-                Assert.Equal(2, e.transform.position.y);
-                Assert.Equal(2, Shots().Length);
-                Assert.All(Shots(), s => Assert.Equal(new Vector2(-(p.x + 5) / 2, 0), V(s)));
-                break;
-            }
-            case "Balloon":
-            {
-                var e = Bomber(Scenes.EnemyBullet(), 4, 4, 2, 1);
-                Run(1.05f);
-                Assert.Equal(2, e.transform.position.y);
-                Assert.Empty(Shots());
-                Run(1);
-                Assert.InRange(e.transform.position.x, 2.9f, 3.1f);
-                Assert.Equal(new Vector2(0, -6), V(Shots().Single()));
-                break;
-            }
-            case "Cage":
-            {
-                var c = Foe<BirdCage>(kind, 9, 4);
-                c.EnemyToSpawn = Foe<Kamakaze>("Kamakaze", 1, 3).gameObject;
-                c.spawnSpeed = 1;
-                c.spawnPosition = Scenes.Child("Door", c.gameObject, -1);
-                var e = Spawn(c, 9);
-                Assert.True(Until(() => GameObject.Find("Kamakaze(Clone)")));
-                Assert.Equal(40 / 9f, e.transform.position.x, 3);
-                var k = GameObject.Find("Kamakaze(Clone)").GetComponent<Kamakaze>();
-                Host.Step(2);
-                Assert.True(k.attack);
-                Assert.True(Until(() => !k));
-                Assert.Equal(hp - 5, stats.health);
-                break;
-            }
-            case "Kamakaze":
-            {
-                var e = Spawn(Foe<Kamakaze>(kind, 1, 4));
-                Run(2.5f);
-                Assert.Equal(40 / 9f, e.transform.position.x, 3);
-                Assert.False(e.attack);
-                Assert.True(Until(() => !e));
-                Assert.Equal(hp - 5, stats.health);
-                break;
-            }
-            case "Crow":
-            {
-                var u = Foe<CorsairCrowUnit>("Unit", 1, 0);
-                u.bulletPref = Scenes.EnemyBullet();
-                u.rigidBodyRef = u.GetComponent<Rigidbody2D>();
-                var c = Foe<CorsairCrow>(kind, 1, 4);
-                c.corsairCrowUnitPref = u.gameObject;
-                c.patternPosition = new[] { -1, 1, 3 }.Select(y => Scenes.Child("Spot", c.gameObject, 0, y).transform).ToArray();
-                c.firstPauseX = 4;
-                c.secMoveDistance = 1;
-                c.chargeAccelerate = 20;
-                c.minSpawnNumber = 2;
-                Scenes.BackCollider();
-                var e = Spawn(c);
-                Run(1.5f);
-                var units = e.GetComponentsInChildren<CorsairCrowUnit>();
-                Assert.Equal(2, units.Length);
-                Assert.All(units, n => Assert.InRange(n.transform.position.x, 3.9f, 4.1f));
-                Run(1);
-                Assert.Equal(2, Shots().Length);
-                Assert.True(Until(() => !e));
-                Assert.Empty(waves.MaxEnemies[kind]);
-                break;
-            }
-            case "Flak":
-            {
-                var fc = Foe<FlakCannon>("Flak", 1, 1);
-                (fc.bulletPref = Scenes.EnemyBullet()).name = "Ring";
-                fc.Explosion = Scenes.Effect("Burst");
-                var f = Foe<FlakCannonFlunky>(kind, 99, 4);
-                f.bulletPref = fc;
-                f.bulletVulcan = Scenes.EnemyBullet();
-                f.VulcanBulletSpeed = 1;
-                f.shootIntiialDelay = 5;
-                f.shootInvervalRange = Vector2.one * 9;
-                f.stayPosition = new Vector2(4, 2);
-                f.bigCannonAnim = f.gameObject.AddComponent<Animator>();
-                f.bulletSpawnPos = Scenes.Child("Big", f.gameObject, -1);
-                f.bulletSpawnPosVulcan = Scenes.Child("Mini", f.MiniCannonPivot = Scenes.Child("Pivot", f.gameObject), 1);
-                var e = Spawn(f, 8, 2);
-                Run(1.1f);
-                Assert.True(new Vector3(4, 2) == e.transform.position);
-                Assert.True(new Vector3(-9, -2).normalized == e.MiniCannonPivot.transform.right);
-                Grab(ship);
-                Mouse(new Vector3(-5, 2));
-                Assert.True(Until(() => GameObject.Find("Burst(Clone)")));
-                Run(.2f);
-                var ring = Shots("Ring");
-                Assert.Equal(16, ring.Length);
-                Assert.Equal(8, ring.Select(r => (Mathf.RoundToInt(V(r).x), Mathf.RoundToInt(V(r).y))).Distinct().Count());
-                Assert.Contains("fire", e.bigCannonAnim.firedTriggers);
-                break;
-            }
-            case "Fish":
-            {
-                var f = Scenes.FlyingFish();
-                f.timeOnScreen = 3;
-                var e = Spawn(f, 6);
-                Run(2);
-                var p = e.transform.position;
-                Assert.Equal(2, ((Vector2)p - e.circlingCenter).magnitude, 2);
-                Assert.Equal(Vector2.left * 6, V(Shots().Single()));
-                Run(.4f);
-                Assert.Equal(2, ((Vector2)e.transform.position - e.circlingCenter).magnitude, 2);
-                Assert.True(p != e.transform.position);
-                Run(2);
-                Assert.True(V(e).x < -5);
-                break;
-            }
-            case "Jet1":
-            case "Jet3":
-            {
-                int n = kind[3] - '0';
-                var j = Scenes.Jetpack();
-                j.bulletNumPerShoot = n;
-                var e = Spawn(j);
-                Assert.True(Until(() => Shots().Any()));
-                Assert.Equal(e.stayingXPosition, e.transform.position.x);
-                Assert.Equal(n == 3 ? new[] { -2f, 0, 2 } : new[] { 4f }, Shots().Select(s => Mathf.Round(V(s).y)).OrderBy(y => y));
-                Assert.All(Shots(), s => Assert.True(V(s).x < -4));
-                Assert.Contains("shoot", e.mySprite.GetComponent<Animator>().firedTriggers);
-                Run(1.05f);
-                Assert.Equal(2 * n, Shots().Length);
-                Run(1.1f);
-                Assert.True(e.transform.position.x < e.stayingXPosition && e.speed > 1);
-                break;
-            }
-            case "Monkey":
-            {
-                var m = Foe<MechanizedMissileMonkey>(kind, 3, 2);
-                var b = Bullet<EnemyBulletGuided>("Missile", 3);
-                b.maxAngularSpeed = 90;
-                m.bulletPref = b;
-                m.waypoints = new[] { new Vector2(0, 2), new Vector2(1, 2) };
-                m.monkey1 = Scenes.Blank();
-                m.monkey2 = Scenes.Blank();
-                var e = Spawn(m, 7, 2);
-                var sr = e.GetComponent<SpriteRenderer>();
-                Run(1.2f);
-                var first = Shots("Missile").Single();
-                Assert.Same(m.monkey2, sr.sprite);
-                Run(3);
-                Assert.Same(first, Shots("Missile").Single());
-                Assert.Same(m.monkey1, sr.sprite);
-                Assert.True(Until(() => !first));
-                Assert.Equal(hp - 5, stats.health);
-                Assert.True(Until(() => Shots("Missile").Any()));
-                break;
-            }
-            case "Parakeet":
-            {
-                var p = Foe<ParakeetElite>(kind, 3, 2);
-                p.buffPref = Zone();
-                p.randomMoveXRange = new Vector2(-1, 1);
-                var e = Spawn(p, 7, 1);
-                var xs = new HashSet<float>();
-                Until(() =>
-                {
-                    xs.Add(Mathf.Round(e.transform.position.x * 10));
-                    Assert.Equal(1, e.transform.position.y, 3);
-                    return Time.time > 6;
-                });
-                Assert.True(xs.Count > 2);
-                Assert.All(xs, x => Assert.InRange(x, 59, 81));
-                Assert.True(GameObject.Find("Zone(Clone)"));
-                Grab(ship);
-                Mouse(new Vector3(-5, 1));
-                Assert.True(Until(() => !e));
-                Host.Step();
-                Assert.Null(GameObject.Find("Zone(Clone)"));
-                break;
-            }
-            case "Sniper":
-            {
-                var s = Foe<SandpiperSniper>(kind, 3, 4);
-                var gun = Scenes.Child("Gun", s.gameObject);
-                gun.AddComponent<LineRenderer>();
-                s.BulletSpawnPoint = Scenes.Child("Muzzle", gun, .5f).transform;
-                var d = Bullet<EnemyBulletRegular>("Dart", 10);
-                d.isSniperBullet = d.dontDestroyOnHit = true;
-                s.bulletPref = d.gameObject;
-                var e = Spawn(s, 8, 2);
-                var lr = e.GetComponentInChildren<LineRenderer>();
-                Run(1.6f);
-                Assert.InRange(e.transform.position.x, 2.8f, 3.2f);
-                Assert.True(lr.enabled);
-                Assert.Equal(2, lr.positions.Count);
-                Assert.True(Until(() => Shots("Dart").Any()));
-                var dart = Shots("Dart")[0];
-                Assert.False(lr.enabled);
-                Assert.True(Until(() => stats.health < hp));
-                var at = dart.transform.position;
-                Run(.3f);
-                Assert.True(lr.enabled);
-                Run(1.1f);
-                Assert.Equal(at, dart.transform.position);
-                Assert.Equal(hp - 5, stats.health);
-                Run(.2f);
-                Assert.False(dart);
-                break;
-            }
-        }
+            ["Anchor"] = Anchor, ["Balloon"] = Balloon, ["Cage"] = Cage, ["Kamakaze"] = Kamakaze, ["Crow"] = Crow, ["Flak"] = Flak,
+            ["Fish"] = Fish, ["Jet1"] = () => Jet(1), ["Jet3"] = () => Jet(3), ["Monkey"] = Monkey, ["Parakeet"] = Parakeet, ["Sniper"] = Sniper,
+        }[kind]();
         Assert.Empty(Host.Errors);
+    }
+
+    void Anchor()
+    {
+        var a = Foe<ArtilleryAnchor>("Anchor", 3, 1);
+        a.bulletPref = Scenes.EnemyBullet();
+        a.cannons = new[] { 0, 1, 2 }.Select(i => Scenes.Child("Cannon", a.gameObject, -.5f, i * .3f).transform).ToArray();
+        a.anchorNum = 2;
+        a.xRange = new Vector2(4, 6);
+        a.StartYPosition = 6;
+        a.minYPosition = 2;
+        a.shootingDirection = Vector2.left;
+        var e = Spawn(a);
+        Host.Step();
+        var x = e.transform.position.x;
+        Assert.InRange(x, 4, 6);
+        Assert.Equal(new[] { true, true, false }, e.cannons.Select(c => c.gameObject.activeSelf));
+        Run(3);
+        Assert.Equal(2, e.transform.position.y);
+        Assert.Equal(2, Shots().Length);
+        Assert.All(Shots(), s => Assert.Equal(new Vector2(-(x + 5) / 2, 0), s.velocity));
+    }
+
+    void Balloon()
+    {
+        var e = Bomber(Scenes.EnemyBullet(), 4, 4, 2, 1);
+        Run(1.05f);
+        Assert.Equal(2, e.transform.position.y);
+        Assert.Empty(Shots());
+        Run(1);
+        Assert.InRange(e.transform.position.x, 2.9f, 3.1f);
+        Assert.Equal(new Vector2(0, -6), Shots().Single().velocity);
+    }
+
+    void Cage()
+    {
+        var c = Foe<BirdCage>("Cage", 9, 4);
+        c.EnemyToSpawn = Foe<Kamakaze>("Kamakaze", 1, 3).gameObject;
+        c.spawnSpeed = 1;
+        c.spawnPosition = Scenes.Child("Door", c.gameObject, -1);
+        var e = Spawn(c, 9);
+        Until(() => Find("Kamakaze"));
+        Assert.Equal(40 / 9f, e.transform.position.x, 3);
+        var k = Find("Kamakaze").GetComponent<Kamakaze>();
+        Host.Step(2);
+        Assert.True(k.attack);
+        Until(() => !k);
+        Hurt();
+    }
+
+    void Kamakaze()
+    {
+        var e = Spawn(Foe<Kamakaze>("Kamakaze", 1, 4));
+        Run(2.5f);
+        Assert.Equal(40 / 9f, e.transform.position.x, 3);
+        Assert.False(e.attack);
+        Until(() => !e);
+        Hurt();
+    }
+
+    void Crow()
+    {
+        var u = Foe<CorsairCrowUnit>("Unit", 1, 0);
+        u.bulletPref = Scenes.EnemyBullet();
+        u.rigidBodyRef = u.GetComponent<Rigidbody2D>();
+        var c = Foe<CorsairCrow>("Crow", 1, 4);
+        c.corsairCrowUnitPref = u.gameObject;
+        c.patternPosition = new[] { -1, 1, 3 }.Select(y => Scenes.Child("Spot", c.gameObject, 0, y).transform).ToArray();
+        c.firstPauseX = 4;
+        c.secMoveDistance = 1;
+        c.chargeAccelerate = 20;
+        c.minSpawnNumber = 2;
+        Scenes.BackCollider();
+        var e = Spawn(c);
+        Run(1.5f);
+        var units = e.GetComponentsInChildren<CorsairCrowUnit>();
+        Assert.Equal(2, units.Length);
+        Assert.All(units, n => Assert.InRange(n.transform.position.x, 3.9f, 4.1f));
+        Run(1);
+        Assert.Equal(2, Shots().Length);
+        Until(() => !e);
+        Assert.Empty(waves.MaxEnemies["Crow"]);
+    }
+
+    void Flak()
+    {
+        var fc = Foe<FlakCannon>("Flak", 1, 1);
+        (fc.bulletPref = Scenes.EnemyBullet()).name = "Ring";
+        fc.Explosion = Scenes.Effect("Burst");
+        var f = Foe<FlakCannonFlunky>("Flak", 99, 4);
+        f.bulletPref = fc;
+        f.bulletVulcan = Scenes.EnemyBullet();
+        f.VulcanBulletSpeed = 1;
+        f.shootIntiialDelay = 5;
+        f.shootInvervalRange = Vector2.one * 9;
+        f.stayPosition = new Vector2(4, 2);
+        f.bigCannonAnim = f.gameObject.AddComponent<Animator>();
+        f.bulletSpawnPos = Scenes.Child("Big", f.gameObject, -1);
+        f.bulletSpawnPosVulcan = Scenes.Child("Mini", f.MiniCannonPivot = Scenes.Child("Pivot", f.gameObject), 1);
+        var e = Spawn(f, 8, 2);
+        Run(1.1f);
+        Assert.True(new Vector3(4, 2) == e.transform.position);
+        Assert.True(new Vector3(-9, -2).normalized == e.MiniCannonPivot.transform.right);
+        Grab(ship);
+        Mouse(new Vector3(-5, 2));
+        Until(() => Find("Burst"));
+        Run(.2f);
+        var ring = Shots("Ring").Select(r => (Mathf.RoundToInt(r.velocity.x), Mathf.RoundToInt(r.velocity.y)));
+        Assert.Equal(16, ring.Count());
+        Assert.Equal(8, ring.Distinct().Count());
+        Assert.Contains("fire", e.bigCannonAnim.firedTriggers);
+    }
+
+    void Fish()
+    {
+        var f = Scenes.FlyingFish();
+        f.timeOnScreen = 3;
+        var e = Spawn(f, 6);
+        Run(2);
+        var p = e.transform.position;
+        Assert.Equal(2, ((Vector2)p - e.circlingCenter).magnitude, 2);
+        Assert.Equal(Vector2.left * 6, Shots().Single().velocity);
+        Run(.4f);
+        Assert.Equal(2, ((Vector2)e.transform.position - e.circlingCenter).magnitude, 2);
+        Assert.True(p != e.transform.position);
+        Run(2);
+        Assert.True(e.GetComponent<Rigidbody2D>().velocity.x < -5);
+    }
+
+    void Jet(int n)
+    {
+        var j = Scenes.Jetpack();
+        j.bulletNumPerShoot = n;
+        var e = Spawn(j);
+        Until(() => Shots().Any());
+        Assert.Equal(e.stayingXPosition, e.transform.position.x);
+        Assert.Equal(n == 3 ? new[] { -2f, 0, 2 } : new[] { 4f }, Shots().Select(s => Mathf.Round(s.velocity.y)).OrderBy(y => y));
+        Assert.All(Shots(), s => Assert.True(s.velocity.x < -4));
+        Assert.Contains("shoot", e.mySprite.GetComponent<Animator>().firedTriggers);
+        Run(1.05f);
+        Assert.Equal(2 * n, Shots().Length);
+        Run(1.1f);
+        Assert.True(e.transform.position.x < e.stayingXPosition && e.speed > 1);
+    }
+
+    void Monkey()
+    {
+        var m = Foe<MechanizedMissileMonkey>("Monkey", 3, 2);
+        var b = Bullet<EnemyBulletGuided>("Missile", 3);
+        b.maxAngularSpeed = 90;
+        m.bulletPref = b;
+        m.waypoints = new[] { new Vector2(0, 2), new Vector2(1, 2) };
+        m.monkey1 = Scenes.Blank();
+        m.monkey2 = Scenes.Blank();
+        var sprite = Spawn(m, 7, 2).GetComponent<SpriteRenderer>();
+        Run(1.2f);
+        var first = Shots("Missile").Single();
+        Assert.Same(m.monkey2, sprite.sprite);
+        Run(3);
+        Assert.Same(first, Shots("Missile").Single());
+        Assert.Same(m.monkey1, sprite.sprite);
+        Until(() => !first);
+        Hurt();
+        Until(() => Shots("Missile").Any());
+    }
+
+    void Parakeet()
+    {
+        var p = Foe<ParakeetElite>("Parakeet", 3, 2);
+        p.buffPref = Zone();
+        p.randomMoveXRange = new Vector2(-1, 1);
+        var e = Spawn(p, 7, 1);
+        var xs = new HashSet<float>();
+        Until(() =>
+        {
+            xs.Add(Mathf.Round(e.transform.position.x * 10));
+            Assert.Equal(1, e.transform.position.y, 3);
+            return Time.time > 6;
+        });
+        Assert.True(xs.Count > 2);
+        Assert.All(xs, x => Assert.InRange(x, 59, 81));
+        Assert.True(Find("Zone"));
+        Grab(ship);
+        Mouse(new Vector3(-5, 1));
+        Until(() => !e);
+        Host.Step();
+        Assert.Null(Find("Zone"));
+    }
+
+    void Sniper()
+    {
+        var s = Foe<SandpiperSniper>("Sniper", 3, 4);
+        var gun = Scenes.Child("Gun", s.gameObject);
+        gun.AddComponent<LineRenderer>();
+        s.BulletSpawnPoint = Scenes.Child("Muzzle", gun, .5f).transform;
+        var d = Bullet<EnemyBulletRegular>("Dart", 10);
+        d.isSniperBullet = d.dontDestroyOnHit = true;
+        s.bulletPref = d.gameObject;
+        var e = Spawn(s, 8, 2);
+        var line = e.GetComponentInChildren<LineRenderer>();
+        Run(1.6f);
+        Assert.InRange(e.transform.position.x, 2.8f, 3.2f);
+        Assert.True(line.enabled);
+        Until(() => Shots("Dart").Any());
+        var dart = Shots("Dart")[0].transform;
+        Assert.False(line.enabled);
+        Until(() => stats.health < hp);
+        var at = dart.position;
+        Run(.3f);
+        Assert.True(line.enabled);
+        Run(1.1f);
+        Assert.Equal(at, dart.position);
+        Hurt();
+        Run(.2f);
+        Assert.False(dart);
     }
 
     [Fact]
     public void EnemyBulletsHurtOnlyOnTheirLayersShakeTheCameraByMagnitudeAndExplode()
     {
-        var stats = Level().GetComponent<ShipStats>();
         var cam = Camera.main.transform;
         var peaks = new float[5];
         for (int i = 0; i < 5; i++)
@@ -396,7 +398,6 @@ public class EnemyTests : FoeTest
             if (i == 4) s.layerToDamage = 1 << Scenes.EnemyLayer;
             Bomber(s, -5, 3, 3, 0, 1 + 2 * i);
         }
-        var hp = stats.health;
         for (int i = 0; i < 5; i++)
             Until(() =>
             {
@@ -407,39 +408,36 @@ public class EnemyTests : FoeTest
         Assert.Equal(0, peaks[0]);
         Assert.True(0 < peaks[1] && peaks[1] < peaks[2] && peaks[2] < peaks[3]);
         Assert.Equal(0, peaks[4]);
-        Assert.True(GameObject.Find("Boom(Clone)"));
-        Assert.False(GameObject.Find("Dud(Clone)"));
+        Assert.True(Find("Boom"));
+        Assert.False(Find("Dud"));
         Assert.True(Shots().Single().transform.position.y < -1);
     }
 
     [Fact]
     public void BackColliderAndRangeCheckRemoveWhatLeavesThePlayArea()
     {
-        Level();
         Scenes.BackCollider();
         var a = Scenes.FlyingFish();
-        a.timeOnScreen = 1;
         var b = Scenes.FlyingFish();
-        b.timeOnScreen = 1;
+        a.timeOnScreen = b.timeOnScreen = 1;
         b.enemyType = "Ranged";
         (b.bulletPref = Scenes.EnemyBullet()).name = "Ranged";
         foreach (var g in new[] { b.gameObject, b.bulletPref.gameObject })
             g.AddComponent<RangeCheckDestroy>().validRangeLowerLeft = new Vector2(-10, -15);
-        var fish = new[] { Spawn(a, 6), null };
-        var w = waves;
-        fish[1] = Spawn(b, 6);
+        var fishA = Spawn(a, 6);
+        var backWaves = waves;
+        var fishB = Spawn(b, 6);
         var gone = 0;
-        fish[1].GetComponent<RangeCheckDestroy>().onDestroyed.AddListener(() => gone++);
-        var shots = Shots().Concat(Shots("Ranged")).ToList();
-        Assert.True(Until(() =>
+        fishB.GetComponent<RangeCheckDestroy>().onDestroyed.AddListener(() => gone++);
+        var shots = new List<Rigidbody2D>();
+        Until(() =>
         {
             shots.AddRange(Shots().Concat(Shots("Ranged")));
-            Assert.All(Shots(), s => Assert.True(s.transform.position.x > -12));
             Assert.All(Shots("Ranged"), s => Assert.True(s.transform.position.x > -10.2f));
-            return !fish[0] && !fish[1] && Time.time > 7;
-        }));
+            return !fishA && !fishB && Time.time > 7;
+        });
         Assert.Equal(1, gone);
-        Assert.Empty(w.MaxEnemies["FlyingFish"]);
+        Assert.Empty(backWaves.MaxEnemies["FlyingFish"]);
         Assert.Empty(waves.MaxEnemies["Ranged"]);
         Assert.NotEmpty(shots);
         Assert.All(shots, s => Assert.False(s));

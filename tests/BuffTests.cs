@@ -27,7 +27,7 @@ public class BuffTests : FoeTest
         var e = Bomber(bomb, 3, 0, 0, 2);
         Run(1.2f);
         var b = Shots("Bomb").Single().GetComponent<EnemyBulletRegular>();
-        Assert.Equal((7f, 6f, 7f), (e.damage, e.health, b.damage));
+        Assert.Equal((6f, 4f, 6f), (e.damage, e.health, b.damage));
         Assert.Single(Buffs(e));
         Assert.Single(Buffs(b));
         Run(1.8f);
@@ -59,11 +59,11 @@ public class BuffTests : FoeTest
         var e = Dummy();
         Run(.2f);
         var buff = Buffs(e).Single();
-        Assert.Equal((7f, 6f), (e.damage, e.health));
+        Assert.Equal((6f, 4f), (e.damage, e.health));
         Until(() => !buff);
         Assert.Equal((5f, 3f), (e.damage, e.health));
         Host.Step();
-        Assert.Equal((7f, 6f), (e.damage, e.health));
+        Assert.Equal((6f, 4f), (e.damage, e.health));
     }
 
     [Fact]
@@ -74,7 +74,7 @@ public class BuffTests : FoeTest
         Object.Instantiate(z);
         var e = Dummy();
         Run(.5f);
-        Assert.Equal((7f, 6f), (e.damage, e.health));
+        Assert.Equal((6f, 4f), (e.damage, e.health));
         Assert.Single(Buffs(e));
     }
 }

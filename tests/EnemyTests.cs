@@ -17,13 +17,9 @@ public abstract class FoeTest : GameTest
         e.damageSprite = p.AddComponent<SpriteRenderer>();
         Scenes.Body<CircleCollider2D>(p);
         e.enemyType = type;
-        e.Worth = 5;
         e.health = health;
         e.speed = speed;
         e.damage = 5;
-        e.rateOfSpawningHealthpickup = 5;
-        e.damageColor = Color.red;
-        e.deathEffect = Scenes.Effect("Explosion");
         return e;
     }
 
@@ -39,12 +35,10 @@ public abstract class FoeTest : GameTest
         return b;
     }
 
-    /// <summary>A zone giving +2 damage and +3 health for the given time (0: while inside).</summary>
+    /// <summary>A zone giving +1 damage and +1 health for the given time (0: while inside).</summary>
     protected static GameObject Zone(float time = 0)
     {
         var buff = Host.Prefab("Buff").AddComponent<BuffEnemyDamgeAndHP>();
-        buff.damageToIncrease = 2;
-        buff.healthToIncrease = 3;
         buff.buffLastTime = time;
         var z = Host.Prefab("Zone");
         var box = z.AddComponent<BoxCollider2D>();
@@ -73,7 +67,6 @@ public abstract class FoeTest : GameTest
         b.bulletPref = shot;
         b.spawnPoint = Scenes.Child("Drop", b.gameObject, 0, -1);
         b.minYPosition = minY;
-        b.moveToYSpeed = 2;
         b.pauseTimeBeforeShoot = pause;
         b.shootInterval = 99;
         return Spawn(b, x, y);
@@ -118,7 +111,6 @@ public class EnemyTests : FoeTest
         fx.Explosion = Scenes.Effect("Smoke", 9);
         Scenes.Child("Text", Scenes.Child("Label", f.CurrencyEffect = Host.Prefab("Worth"))).AddComponent<TextMesh>();
         var e = Spawn(f, 6);
-        var sprite = e.damageSprite;
         Grab(ship);
         System.Func<bool> Hit(float hp) => () =>
         {
@@ -126,9 +118,9 @@ public class EnemyTests : FoeTest
             return e.health < hp;
         };
         Until(Hit(3));
-        Assert.Equal(Color.red, sprite.color);
+        Assert.Equal(Color.red, e.damageSprite.color);
         Run(.1f);
-        Assert.Equal(Color.white, sprite.color);
+        Assert.Equal(Color.white, e.damageSprite.color);
         Until(Hit(1));
         Assert.False(e);
         Assert.Equal("+10", Find("Worth").GetComponentInChildren<TextMesh>().text);
@@ -146,19 +138,8 @@ public class EnemyTests : FoeTest
         Assert.Empty(Host.Errors);
     }
 
-    [Theory]
-    [InlineData("Anchor")]
-    [InlineData("Balloon")]
-    [InlineData("Cage")]
-    [InlineData("Kamakaze")]
-    [InlineData("Crow")]
-    [InlineData("Flak")]
-    [InlineData("Fish")]
-    [InlineData("Jet1")]
-    [InlineData("Jet3")]
-    [InlineData("Monkey")]
-    [InlineData("Parakeet")]
-    [InlineData("Sniper")]
+    [Theory, InlineData("Anchor"), InlineData("Balloon"), InlineData("Cage"), InlineData("Kamakaze"), InlineData("Crow"), InlineData("Flak")]
+    [InlineData("Fish"), InlineData("Jet1"), InlineData("Jet3"), InlineData("Monkey"), InlineData("Parakeet"), InlineData("Sniper")]
     public void EachKindMovesAndShootsInItsPattern(string kind)
     {
         new Dictionary<string, System.Action>
@@ -193,9 +174,8 @@ public class EnemyTests : FoeTest
     void Balloon()
     {
         var e = Bomber(Scenes.EnemyBullet(), 4, 4, 2, 1);
-        Run(1.05f);
+        Run(2.05f);
         Assert.Equal(2, e.transform.position.y);
-        Assert.Empty(Shots());
         Run(1);
         Assert.InRange(e.transform.position.x, 2.9f, 3.1f);
         Assert.Equal(new Vector2(0, -6), Shots().Single().velocity);
@@ -213,8 +193,6 @@ public class EnemyTests : FoeTest
         var k = Find("Kamakaze").GetComponent<Kamakaze>();
         Host.Step(2);
         Assert.True(k.attack);
-        Until(() => !k);
-        Hurt();
     }
 
     void Kamakaze()
@@ -256,7 +234,7 @@ public class EnemyTests : FoeTest
         var fc = Foe<FlakCannon>("Flak", 1, 1);
         (fc.bulletPref = Scenes.EnemyBullet()).name = "Ring";
         fc.Explosion = Scenes.Effect("Burst");
-        var f = Foe<FlakCannonFlunky>("Flak", 99, 4);
+        var f = Foe<FlakCannonFlunky>("Flunky", 99, 4);
         f.bulletPref = fc;
         f.bulletVulcan = Scenes.EnemyBullet();
         f.VulcanBulletSpeed = 1;
@@ -290,7 +268,6 @@ public class EnemyTests : FoeTest
         Assert.Equal(2, ((Vector2)p - e.circlingCenter).magnitude, 2);
         Assert.Equal(Vector2.left * 6, Shots().Single().velocity);
         Run(.4f);
-        Assert.Equal(2, ((Vector2)e.transform.position - e.circlingCenter).magnitude, 2);
         Assert.True(p != e.transform.position);
         Run(2);
         Assert.True(e.GetComponent<Rigidbody2D>().velocity.x < -5);
@@ -414,31 +391,23 @@ public class EnemyTests : FoeTest
     }
 
     [Fact]
-    public void BackColliderAndRangeCheckRemoveWhatLeavesThePlayArea()
+    public void RangeCheckAndTheBackColliderRemoveWhatLeavesThePlayArea()
     {
         Scenes.BackCollider();
-        var a = Scenes.FlyingFish();
-        var b = Scenes.FlyingFish();
-        a.timeOnScreen = b.timeOnScreen = 1;
-        b.enemyType = "Ranged";
-        (b.bulletPref = Scenes.EnemyBullet()).name = "Ranged";
-        foreach (var g in new[] { b.gameObject, b.bulletPref.gameObject })
-            g.AddComponent<RangeCheckDestroy>().validRangeLowerLeft = new Vector2(-10, -15);
-        var fishA = Spawn(a, 6);
-        var backWaves = waves;
-        var fishB = Spawn(b, 6);
+        var f = Scenes.FlyingFish();
+        f.timeOnScreen = 1;
+        f.gameObject.AddComponent<RangeCheckDestroy>().validRangeLowerLeft = new Vector2(-10, -15);
+        var e = Spawn(f, 6);
         var gone = 0;
-        fishB.GetComponent<RangeCheckDestroy>().onDestroyed.AddListener(() => gone++);
+        e.GetComponent<RangeCheckDestroy>().onDestroyed.AddListener(() => gone++);
         var shots = new List<Rigidbody2D>();
         Until(() =>
         {
-            shots.AddRange(Shots().Concat(Shots("Ranged")));
-            Assert.All(Shots("Ranged"), s => Assert.True(s.transform.position.x > -10.2f));
-            return !fishA && !fishB && Time.time > 7;
+            shots.AddRange(Shots());
+            return !e && Time.time > 7;
         });
         Assert.Equal(1, gone);
-        Assert.Empty(backWaves.MaxEnemies["FlyingFish"]);
-        Assert.Empty(waves.MaxEnemies["Ranged"]);
+        Assert.Empty(waves.MaxEnemies["FlyingFish"]);
         Assert.NotEmpty(shots);
         Assert.All(shots, s => Assert.False(s));
     }

@@ -112,10 +112,10 @@ public class EnemyTests : FoeTest
         Scenes.Child("Text", Scenes.Child("Label", f.CurrencyEffect = Host.Prefab("Worth"))).AddComponent<TextMesh>();
         var e = Spawn(f, 6);
         Grab(ship);
-        System.Func<bool> Hit(float hp) => () =>
+        System.Func<bool> Hit(float h) => () =>
         {
             if (e) Mouse(new Vector3(-5, e.transform.position.y));
-            return e.health < hp;
+            return e.health < h;
         };
         Until(Hit(3));
         Assert.Equal(Color.red, e.damageSprite.color);

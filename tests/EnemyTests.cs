@@ -277,10 +277,11 @@ public class EnemyTests : FoeTest
     {
         var j = Scenes.Jetpack();
         j.bulletNumPerShoot = n;
+        j.bulletShootAngle = n == 1 ? 0 : 45;
         var e = Spawn(j);
         Until(() => Shots().Any());
         Assert.Equal(e.stayingXPosition, e.transform.position.x);
-        Assert.Equal(n == 3 ? new[] { -2f, 0, 2 } : new[] { 4f }, Shots().Select(s => Mathf.Round(s.velocity.y)).OrderBy(y => y));
+        Assert.Equal(n == 3 ? new[] { -2f, 0, 2 } : new[] { 0f }, Shots().Select(s => Mathf.Round(s.velocity.y)).OrderBy(y => y));
         Assert.All(Shots(), s => Assert.True(s.velocity.x < -4));
         Assert.Contains("shoot", e.mySprite.GetComponent<Animator>().firedTriggers);
         Run(1.05f);

@@ -58,6 +58,9 @@ namespace UnityEngine
         public static GameObject Prefab(string name) => new GameObject(name) { isPrefabRoot = true };
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         public static void RegisterResource(string path, Object asset) => resources[path] = asset;
+        /// <summary>Sets a serialized field (public or [SerializeField]) as a scene file does.</summary>
+        public static void SetField(Object target, string field, object value) =>
+            Object.SerializedFields(target.GetType()).First(f => f.Name == field).SetValue(target, value);
 
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
         public static void StepSeconds(float seconds) => Step((int)Math.Ceiling(seconds / FrameTime - 1e-3));

@@ -124,7 +124,7 @@ public class ShipMovement : MonoBehaviour{
                 GameObject DS = Instantiate(DeathSmall3, myenemmies.transform.position, Quaternion.identity);
                 Destroy (myenemmies);
             }
-            Invoke("lowerVolumeForCredits",2.1f);
+            lowerVolumeForCredits();
             
             GameObject.Find("WaveManager").SetActive(false);
         }

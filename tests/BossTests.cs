@@ -98,4 +98,189 @@ public class BossTests : GameTest
         Assert.Equal(100, bar.value);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void AStageEndsOnItsKeyReportsNotOnAProtectedOneThenStopsItsUnprotectedActions()
+    {
+        Level();
+        var p = Prefab(1e6f);
+        Act<WaitAction>(p, 0, key: true).TimeToWait = 2;
+        Act<WaitAction>(p, 0, prot: true).TimeToWait = 0.5f;
+        Act<ShootAction>(p, 0).EquippedGuns.Add(Gun(p, "A", 4));
+        var m = Act<MovementAction>(p, 0, prot: true);
+        m.Repeat = true;
+        m.Speed = 4;
+        m.Maneuvers = new() { V(60, 50), V(80, 50) };
+        var minion = Scenes.Effect("Minion", 1);
+        Act<SpawnerAction>(p, 1, key: true).SpawnList = new() {
+            new() { ObjectToSpawn = minion, TimesToSpawn = 2, DelayBetweenSpawn = 0.5f },
+            new() { ObjectToSpawn = minion, DelayBetweenSpawn = 1 } };
+        var boss = Spawn(p);
+        At(1.5f);
+        Assert.False(Logged("Stage: 2/2"));
+        At(2.3f);
+        Assert.True(Logged("Stage: 2/2"));
+        int shots = N("A");
+        float x = boss.transform.position.x;
+        At(3.3f);
+        Assert.True(shots > 5);
+        Assert.Equal(shots, N("A"));
+        Assert.NotEqual(x, boss.transform.position.x, 1);
+        At(4.6f);
+        Assert.NotNull(GameObject.Find("Minion(Clone)"));
+        Assert.False(Logged("finished playing"));
+        At(5.5f);
+        Assert.Null(GameObject.Find("Minion(Clone)"));
+        Assert.True(Logged("finished playing"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ShootActionsFireAimedAndTriGunsTogetherOrInTurn()
+    {
+        var ship = Level();
+        var p = Prefab(1e6f, 80);
+        Gun a = Gun(p, "A", 2, aim: true), t = Gun(p, "T", 1, tri: true);
+        t.Tri1 = Scenes.Blank();
+        t.Tri2 = Scenes.Blank();
+        Act<WaitAction>(p, 0, key: true).TimeToWait = 1.7f;
+        Act<ShootAction>(p, 0).EquippedGuns = new() { a, t };
+        Act<WaitAction>(p, 1, key: true).TimeToWait = 99;
+        var alt = Act<ShootAction>(p, 1);
+        alt.AlternateGuns = true;
+        alt.AlternateTime = 0.8f;
+        alt.EquippedGuns = new() { a, t };
+        var boss = Spawn(p);
+        Host.Step();
+        var bullets = GameObject.FindGameObjectsWithTag("EnemyBullet");
+        var gun = boss.transform.GetChild(1).position;
+        var aimed = Dir(bullets.Single(b => b.name == "A(Clone)"));
+        Assert.True(aimed == ((Vector2)(ship.transform.position - gun)).normalized);
+        var spread = bullets.Where(b => b.name == "T(Clone)").Select(b => Mathf.Round(Mathf.Atan2(Dir(b).y, -Dir(b).x) * Mathf.Rad2Deg));
+        Assert.Equal(new[] { -15f, 0, 15 }, spread.OrderBy(f => f));
+        var triSprite = boss.transform.GetChild(2).GetComponent<SpriteRenderer>();
+        Assert.Same(t.Tri2, triSprite.sprite);
+        At(0.6f);
+        Assert.Same(t.Tri1, triSprite.sprite);
+        At(1.6f);
+        Assert.Equal((4, 6), (N("A"), N("T")));
+        Assert.True(Host.StepUntil(() => Logged("Stage: 2/2"), 60));
+        float s = Time.time;
+        At(s + 0.7f);
+        Assert.Equal((6, 6), (N("A"), N("T")));
+        At(s + 1.5f);
+        Assert.Equal((6, 9), (N("A"), N("T")));
+        At(s + 2.2f);
+        Assert.Equal((8, 9), (N("A"), N("T")));
+    }
+
+    [Fact]
+    public void TimeStopSlowsTheShipFor2sAndScrapBarrageFiresGrowingVolleysWhileHoldingTheGuns()
+    {
+        Host.Reset(folder, "Scene", 148); // the barrage waits 5 s, then 9 s
+        Host.LogWriter = log;
+        var ship = Level();
+        Grab(ship);
+        var p = Prefab(1e6f);
+        Act<WaitAction>(p, 0, key: true).TimeToWait = 99;
+        Act<TimeStopAction>(p, 0);
+        Act<ShootAction>(p, 0).EquippedGuns.Add(Gun(p, "A", 2));
+        var sb = Act<ScrapBarrageAction>(p, 0);
+        var scrap = Gun(p, "S");
+        scrap.ChargeUp = Host.Prefab("ChargeUp");
+        Scenes.Child("Sparks", scrap.ChargeUp).AddComponent<ParticleSystem>();
+        Host.SetField(sb, "scrapGun", scrap);
+        Host.SetField(sb, "bigBulletGun", Gun(p, "Big"));
+        Host.SetField(sb, "chargeParticle", Scenes.Effect("Charge", 1));
+        var boss = Spawn(p);
+        float t0 = Time.time;
+        var sm = ship.GetComponent<ShipMovement>();
+        float Speed() => GameObject.FindGameObjectsWithTag("Bullet").Last().GetComponent<BulletScript>().bulletSpeed;
+        At(t0 + 1.5f);
+        Assert.Equal((200f, 1.4f), (sm.speed, Mathf.Round(Speed() * 10) / 10));
+        At(t0 + 2.2f);
+        Assert.Equal((1000f, 7f), (sm.speed, Speed()));
+
+        Assert.True(Host.StepUntil(() => GameObject.Find("Charge(Clone)"), 300));
+        float c = Time.time;
+        var big = GameObject.Find("Big").transform;
+        At(c + 1.2f);
+        int held = N("A");
+        At(c + 3);
+        var sparks = GameObject.Find("S").transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<ParticleSystem>();
+        Assert.Equal((0, true), (N("S"), sparks.emission.enabled));
+        At(c + 3.2f);
+        Assert.Equal((6, false), (N("S"), sparks.emission.enabled));
+        At(c + 4);
+        Assert.Equal(held, N("A"));
+        At(c + 4.5f);
+        Assert.True(N("A") > held);
+        Assert.Equal((-3, 0), (Mathf.Round(big.localPosition.y), N("Big")));
+        At(c + 6.2f);
+        Assert.Equal(1, N("Big"));
+        At(c + 9.2f);
+        Assert.Equal(0, big.localPosition.y, 0.01f);
+
+        Assert.True(Host.StepUntil(() => GameObject.Find("Charge(Clone)"), 120));
+        At(Time.time + 4.3f);
+        Assert.Equal(18, N("S"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PollyLazerChargesAndFiresOnItsIntervalAfterReadyAndChargeUpEffectWaitsItsStart()
+    {
+        var polly = new GameObject("Polly");
+        var l = polly.AddComponent<PollyLazer>();
+        l.lazer = Host.Prefab("Lazer");
+        l.charging = Host.Prefab("Charging");
+        l.spawnPoint = Scenes.Child("Beak", polly, -1, 0.5f);
+        l.intervals = 3;
+        l.readyTime = 2;
+        var e = polly.AddComponent<ChargeUpEffect>();
+        e.Effect = Host.Prefab("Glow");
+        e.spawnPoint = l.spawnPoint;
+        e.startTime = 1.5f;
+        int Count(string n) => polly.transform.Cast<Transform>().Count(t => t.name == n + "(Clone)");
+        At(1.4f);
+        Assert.Null(GameObject.Find("Glow(Clone)"));
+        At(1.6f);
+        Assert.True(GameObject.Find("Glow(Clone)").transform.position == new Vector3(-1, 0.5f));
+        At(4.9f);
+        Assert.Equal(0, Count("Charging"));
+        At(5.2f);
+        Assert.Equal((1, 0), (Count("Charging"), Count("Lazer")));
+        At(7.2f);
+        Assert.Equal(1, Count("Lazer"));
+        Assert.True(GameObject.Find("Lazer(Clone)").transform.position == new Vector3(-1, 0.5f));
+        At(8.3f);
+        Assert.Equal(2, Count("Charging"));
+    }
+
+    [Fact]
+    public void InStage3BossPollyTheWinClearsTheEnemiesStopsTheWavesAndFadesIntoTheCreditsMusic()
+    {
+        Host.Reset(folder, "Stage3_Boss_Polly");
+        Host.LogWriter = log;
+        var ship = Level();
+        var fx = ship.GetComponent<ShipMovement>().DeathSmall3 = Scenes.Effect("DeathSmall3");
+        fx.tag = "Fx";
+        var waves = new GameObject("WaveManager").AddComponent<WaveManager>();
+        waves.waves.Add(new WaveManager.Wave { waveLength = 99 });
+        var music = new GameObject("BG_Music").AddComponent<AudioSource>();
+        var credits = new GameObject("CreditsMusic").AddComponent<AudioSource>();
+        var boss = Fight(ship, 3);
+        var crow = new GameObject("Crow") { tag = "Enemy" };
+        crow.transform.position = new Vector3(2, 3);
+        Assert.True(Host.StepUntil(() => !boss, 600));
+        Assert.False(crow);
+        var deaths = GameObject.FindGameObjectsWithTag("Fx");
+        Assert.Equal(2, deaths.Length);
+        Assert.Contains(deaths, d => d.transform.position == new Vector3(2, 3));
+        Assert.False(waves.gameObject.activeSelf);
+        Host.StepSeconds(2.5f);
+        Assert.Equal((0f, true), (music.volume, credits.isPlaying));
+        Assert.True(InGameMenu.Instance.wonButtonRef.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 }

@@ -71,6 +71,8 @@ public class ShipStats : MonoBehaviour
         SimpleMovement gem = col.gameObject.GetComponent<SimpleMovement>();
         if (gem != null && gem.released)
         {
+            // Both of the ship's colliders may touch it: it counts once.
+            gem.released = false;
             Collected++;
             Destroy(gem.gameObject);
         }

@@ -173,15 +173,13 @@ public class ModeTests : GameTest
     public void AnAimedObstacleMarksTheShipAndComesTwoSecondsLaterAtItsHeight()
     {
         var ship = Escape(true, 9).playerShip.transform;
-        Assert.True(Host.StepUntil(() => Step("Aim").Any(), 1200));
-        Assert.Equal(11, Time.time, 0.05f);
+        Assert.True(Host.StepUntil(() => GameObject.FindWithTag("Aim"), 1200));
+        Assert.Equal(11, Time.time, 0.02f);
         ship.position = new Vector3(-5, 3);
-        Assert.True(Host.StepUntil(() => Step("Rock").Any(), 1200));
-        Assert.Equal(13, Time.time, 0.05f);
-        var aim = seen.First(g => g.tag == "Aim");
-        var rock = seen.First(g => g.tag == "Rock");
-        Assert.Equal(ship.position, aim.transform.position);
-        Assert.Equal(new Vector3(12, 3), rock.transform.position);
+        Assert.True(Host.StepUntil(() => GameObject.FindWithTag("Rock"), 1200));
+        Assert.Equal(13, Time.time, 0.02f);
+        Assert.Equal(ship.position, GameObject.FindWithTag("Aim").transform.position);
+        Assert.Equal(new Vector3(12, 3), GameObject.FindWithTag("Rock").transform.position);
     }
 
     [Fact]

@@ -92,40 +92,40 @@ public class LevelSelection : MonoBehaviour {
 
 	public void Basic()
 	{
-		PlayerPrefs.SetString ("primaryWep", "Basic Cannon");
+		GameSaveManager.Instance.CurrentPrimaryWeaponID = "Basic Cannon";
 	}
 	public void Vulcan()
 	{
-		PlayerPrefs.SetString ("primaryWep", "Vulcan Repeater");
+		GameSaveManager.Instance.CurrentPrimaryWeaponID = "Vulcan Repeater";
 	}
 	public void TriShot()
 	{
-		PlayerPrefs.SetString("primaryWep", "Tri Shot");
+		GameSaveManager.Instance.CurrentPrimaryWeaponID = "Tri Shot";
 	}
 	public void Boomerang()
 	{
-		PlayerPrefs.SetString("primaryWep", "Boomerang");
+		GameSaveManager.Instance.CurrentPrimaryWeaponID = "Boomerang";
 	}
 
 	public void DumbfireRockets()
 	{
-		PlayerPrefs.SetString("secondaryWep", "Dumbfire Rockets");
+		GameSaveManager.Instance.CurrentSecondaryWeaponID = "Dumbfire Rockets";
 	}
 	public void Parrot()
 	{
-		PlayerPrefs.SetString("secondaryWep", "Parrot Launcher");
+		GameSaveManager.Instance.CurrentSecondaryWeaponID = "Parrot Launcher";
 	}
 	public void HeavyCannon()
 	{
-		PlayerPrefs.SetString("secondaryWep", "Heavy Cannon");
+		GameSaveManager.Instance.CurrentSecondaryWeaponID = "Heavy Cannon";
 	}
 	public void BubbleShield()
 	{
-		PlayerPrefs.SetString("secondaryWep", "Bubble Shield");
+		GameSaveManager.Instance.CurrentSecondaryWeaponID = "Bubble Shield";
 	}
 	public void SteamLazer()
 	{
-		PlayerPrefs.SetString("secondaryWep", "Steam Lazer");
+		GameSaveManager.Instance.CurrentSecondaryWeaponID = "Steam Lazer";
 	}
 
 }

@@ -116,6 +116,16 @@ namespace UnityEngine
             inStep = false;
         }
 
+        /// <summary>Runs a host action (a UI click) as Unity does, inside a frame: a scene load it
+        /// asks for happens when it is done.</summary>
+        internal static void InFrame(Action action)
+        {
+            if (inStep) { action(); return; }
+            inStep = true;
+            try { action(); } finally { inStep = false; }
+            if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadNow(s); }
+        }
+
         internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => g.Live).ToList();
 
         static List<MonoBehaviour> Behaviours(bool startedOnly) =>

@@ -58,7 +58,7 @@ namespace UnityEngine.UI
         /// the Button enabled.</summary>
         public void Click()
         {
-            if (enabled && gameObject.activeInHierarchy) onClick.Invoke();
+            if (enabled && gameObject.activeInHierarchy) Host.InFrame(onClick.Invoke);
         }
     }
 

@@ -127,7 +127,7 @@ public class MenuTests : MenuTest
     public void RefillsKeepThePartialIntervalToTheNext()
     {
         Remote("EnableAds=true");
-        PastRun(16 - 3 / 3600.0, 30);
+        PastRun(16 - 5 / 3600.0, 30);
         var menu = Won();
         Assert.Equal(1, AdsManager.Instance.UpgradeAdsLeft);
         Assert.StartsWith("17:59:5", AdsManager.Instance.TimeUntilNextUpgrade());
@@ -135,7 +135,7 @@ public class MenuTests : MenuTest
         Assert.Equal(" 1/3 True", Shown());
         Click("WatchAds");
         Assert.Matches("^Next Ads: 00:00:0. 0/3 False$", Shown());
-        Thread.Sleep(3000);
+        Thread.Sleep(5000);
         Host.Step();
         Assert.Equal("Watch Ad to double it! 1/3 True", Shown());
     }

@@ -54,8 +54,8 @@ namespace UnityEngine.UI
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick => m_OnClick;
 
-        /// <summary>The host's click: reaches the listeners only while the object is active and
-        /// the Button enabled.</summary>
+        /// <summary>The host's click, run as inside a frame: reaches the listeners only while the
+        /// object is active and the Button enabled.</summary>
         public void Click()
         {
             if (enabled && gameObject.activeInHierarchy) Host.InFrame(onClick.Invoke);

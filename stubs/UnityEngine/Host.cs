@@ -269,6 +269,7 @@ namespace UnityEngine
             SceneManager.RaiseUnloaded(old);
             build();
             FlushPending();
+            ProcessDestroys();   // still the end of the frame: what Awake destroyed never starts
         }
     }
 

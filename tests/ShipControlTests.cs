@@ -161,6 +161,38 @@ public class ShipControlTests : GameTest
     }
 
     [Fact]
+    public void ASpawnerFiresAtItsRateABigMissleStopsAtAnEnemyAndTheBoomerangPropHitsWhatItPasses()
+    {
+        var ship = Level();
+        var gun = new GameObject("Turret").AddComponent<BulletSpawner>();
+        gun.transform.position = new Vector3(-8, 4);
+        gun.bulletPref = Scenes.PlayerBullet();
+        var big = Scenes.Child("BigGun", ship.gameObject).AddComponent<BigGunSpawner>();
+        big.BigMissle = Pf<BigMissle>("BigMissle").gameObject;
+        big.BigMissle.AddComponent<CircleCollider2D>();
+        big.BigMissle.GetComponent<BigMissle>().bulletSpeed = 15;
+        var prop = Pf<Boomerang>("BoomerangProp");
+        prop.gameObject.layer = 2;
+        prop.damage = 1;
+        var (wall, passed) = (Target(0), Target(5, -3));
+        Host.StepSeconds(1.02f);
+        Assert.Equal(10, Group.childCount);
+        gun.canFire = false;
+        Host.StepSeconds(1);
+        Assert.Equal(10, Group.childCount);
+        big.spawnBigMissle();
+        var missle = GameObject.Find("BigMissle(Clone)");
+        float x = 0;
+        Assert.True(Host.StepUntil(() => { if (missle) x = missle.transform.position.x; return !missle; }, 300));
+        Assert.InRange(x, -1.5f, -0.5f);
+        Assert.Equal(100, wall.health);
+        Object.Instantiate(prop.gameObject, passed.transform.position, Quaternion.identity);
+        Host.Step(3);
+        Assert.True(passed.health < 100);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void NothingFiresWhileTheShipIsNotHeldOrTimeIsSlowed()
     {
         var s = Ship("Vulcan Repeater");

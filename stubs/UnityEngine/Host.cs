@@ -42,7 +42,7 @@ namespace UnityEngine
         {
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingAwake.Clear(); toDestroy.Clear();
-            scenes.Clear(); resources.Clear(); Errors.Clear(); Physics2D.contacts.Clear();
+            scenes.Clear(); resources.Clear(); Errors.Clear(); Physics2D.contacts.Clear(); RenderTexture.held.Clear();
             time = fixedAccumulator = 0; frame = fixedSteps = 0; pendingScene = null; inStep = false;
             Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; FrameTime = 1 / 60f;
             Screen.SetResolution(1920, 1080, true);

@@ -112,7 +112,7 @@ namespace UnityEngine
             Resume(2);
             inEndOfFrame = false;
             ProcessDestroys();
-            if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadNow(s); }
+            LoadPending();
             inStep = false;
         }
 
@@ -123,6 +123,11 @@ namespace UnityEngine
             if (inStep) { action(); return; }
             inStep = true;
             try { action(); } finally { inStep = false; }
+            LoadPending();
+        }
+
+        static void LoadPending()
+        {
             if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadNow(s); }
         }
 

@@ -24,6 +24,7 @@ public class MenuButtons : MonoBehaviour {
 
 	public void NextLevel()			// If there is next level, goes to next level.
 	{
+		Time.timeScale = 1;
 		if (SceneManager.GetActiveScene ().name == "Stage1_Level1") {
 			SceneManager.LoadScene ("Stage1_Level2");
 		} else if (SceneManager.GetActiveScene ().name == "Stage1_Level2") {

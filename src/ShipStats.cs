@@ -49,6 +49,8 @@ public class ShipStats : MonoBehaviour
         {
             Dead = true;
             GetComponent<ShipMovement>().controlable = false;
+            // The run stops behind the fail panel, as the won panel does; its restart sets time back to 1.
+            Time.timeScale = 0f;
             InGameMenu.Instance.ShowGameFailPanel();
         }
     }

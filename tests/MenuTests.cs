@@ -114,11 +114,16 @@ public class MenuTests : MenuTest
         Assert.Equal("True False 0", Shown());
         Click("Continue");
         Assert.Equal("False True 1", Shown());
+        var times = new List<float>();
         foreach (var b in new[] { "PauseButton", "Restart", "Next", "Next", "Next", "Again", "PauseButton", "BackToMenu" })
         {
+            if (b == "Next") Time.timeScale = 0; // as the won panel leaves it
             Click(b);
             Host.Step();
+            if (b == "Next") { Host.StepSeconds(4.1f); times.Add(Time.timeScale); }
         }
+        // Each next level runs: its intro ends with no finger down, slowing time to a quarter. The last has no next.
+        Assert.Equal(new[] { 0.25f, 0.25f, 1f }, times);
         Assert.Equal("Stage1_Level1 Stage1_Level1 Stage1_Level2 Stage1_Level3 Stage1_Level3 TestingSceneSelection 1", string.Join(" ", loaded) + " " + Time.timeScale);
         Assert.Same(ads, AdsManager.Instance);
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -128,9 +129,10 @@ public class ShipStatsTests : GameTest
     }
 
     [Fact]
-    public void AtZeroHealthTheShipIsDeadCannotBeSteeredOrFireAndTheFailPanelShowsTheRunsCurrency()
+    public void AtZeroHealthTheShipIsDeadCannotBeSteeredOrFireTheFailPanelShowsTheRunsCurrencyAndTheLevelIsNotWon()
     {
         var s = Play();
+        new GameObject("WaveManager").AddComponent<WaveManager>().waves.Add(new WaveManager.Wave { waveLength = 3 });
         Hit(Target(), 1);
         Host.StepSeconds(1);
         Hit(Bullet(50));
@@ -139,13 +141,17 @@ public class ShipStatsTests : GameTest
         Assert.True(s.Dead && menu.restartPanelRef.activeSelf);
         Assert.Equal("7", menu.currencyStatsFailureTextRef.text);
         var at = ship.transform.position;
+        var bullets = GameObject.Find("BulletGroup").transform;
+        int fired = bullets.childCount;
         Mouse(new Vector3(-5, 3));
         Host.StepSeconds(2.5f);
         Assert.Equal(at, ship.transform.position);
-        Assert.Equal(0, GameObject.Find("BulletGroup").transform.childCount);
+        Assert.Equal(fired, bullets.childCount);
         Mouse(at, false);
-        Host.Step();
-        Assert.Equal(1, Time.timeScale);
+        Host.StepSeconds(5);
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(InGameMenu.Instance.wonButtonRef.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt(SceneManager.GetActiveScene().name));
     }
 
     [Theory, InlineData(0), InlineData(1), InlineData(2)]

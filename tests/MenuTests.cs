@@ -97,6 +97,7 @@ public class MenuTests : MenuTest
             Scene(name, () =>
             {
                 Level();
+                Waves(6);
                 var menu = GameObject.Find("Canvas").GetComponent<InGameMenu>();
                 Button("Restart", menu.pausePanelRef, menu.OnRestartClicked);
                 Button("Next", menu.gameObject, menu.gameObject.AddComponent<MenuButtons>().NextLevel);
@@ -117,7 +118,8 @@ public class MenuTests : MenuTest
         var times = new List<float>();
         foreach (var b in new[] { "PauseButton", "Restart", "Next", "Next", "Next", "Again", "PauseButton", "BackToMenu" })
         {
-            if (b == "Next") Time.timeScale = 0; // as the won panel leaves it
+            // Next is offered once the level is won, with time stopped behind the won panel.
+            if (b == "Next") Assert.True(Host.StepUntil(() => InGameMenu.Instance.wonButtonRef.activeSelf && Time.timeScale == 0, 3000));
             Click(b);
             Host.Step();
             if (b == "Next") { Host.StepSeconds(4.1f); times.Add(Time.timeScale); }

@@ -65,7 +65,6 @@ namespace UnityEngine.UI
     public class Slider : Behaviour
     {
         [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
         public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
     }

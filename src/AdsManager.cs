@@ -105,8 +105,8 @@ public class AdsManager : MonoBehaviour {
     {
         if (!Advertisement.isInitialized)
         {
-            Advertisement.Initialize(AndroidAdsGameID);
-            Debug.Log("Initialize Android Ads");
+            Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? IOSAdsGameID : AndroidAdsGameID);
+            Debug.Log("Initialize Ads");
         }
     }
 
@@ -152,6 +152,10 @@ public class AdsManager : MonoBehaviour {
 
     public string TimeUntilNextDouble(Action onDoubleUpdated = null)
     {
+        // With no daily doubles, as before remote settings arrive, none is coming, so no time is
+        // shown.
+        if (DailyDouble == 0)
+            return string.Empty;
         DateTime currentTime = DateTime.UtcNow;
         long currentTimeTick = currentTime.Ticks;
         // Time left is one refill interval minus time since the checkpoint; with 3 per day that
@@ -173,6 +177,8 @@ public class AdsManager : MonoBehaviour {
 
     public string TimeUntilNextUpgrade(Action onUpgradeUpdated = null)
     {
+        if (DailyUpgrade == 0)
+            return string.Empty;
         DateTime currentTime = DateTime.UtcNow;
         long currentTimeTick = currentTime.Ticks;
         long timeUntilNextUpgrade = (TimeSpan.TicksPerDay / DailyUpgrade) - (currentTimeTick - long.Parse(PlayerPrefs.GetString(UpgradeAdsTimerTickKey, "0")));

@@ -67,9 +67,8 @@ public class ArtilleryAnchor : Enemy
     void MoveToY()
     {
         Vector3 pos = transform.position;
-        // Fall speed is proportional to minYPosition, and the sign of minYPosition decides the
-        // direction of movement.
-        pos.y -= minYPosition * Time.fixedDeltaTime * speed;
+        // Falls at speed until it reaches minYPosition.
+        pos.y -= Time.fixedDeltaTime * speed;
         if (pos.y <= minYPosition)
         {
             pos.y = minYPosition;

@@ -59,8 +59,8 @@ public class Boomerang : MonoBehaviour {
     void FixedUpdate()
     {
         // Zero-length circle cast acts as an overlap test; it damages only the first collider hit
-        // and repeats every physics step while touching.
-        RaycastHit2D hit = Physics2D.CircleCast(transform.position, 1f, Vector3.zero);
+        // other than its own and repeats every physics step while touching.
+        RaycastHit2D hit = System.Array.Find(Physics2D.CircleCastAll(transform.position, 1f, Vector3.zero), h => h.transform != transform);
 
         if(hit)
         {

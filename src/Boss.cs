@@ -47,8 +47,9 @@ public class Boss : MonoBehaviour, IDamageable
 
             foreach (BossAction BA in stage.Actions)
             {
-                // Each action reports back when it finishes; a protected action is never counted.
-                BA.StartCoroutine(BA.StartAction(() => FinishStage(BA.IsProtected)));
+                // Each action reports back when it finishes; only key actions that are not protected
+                // are counted.
+                BA.StartCoroutine(BA.StartAction(() => FinishStage(BA.IsProtected || !BA.IsKey)));
 
             }
 
@@ -111,11 +112,11 @@ public class Boss : MonoBehaviour, IDamageable
     }
     public void TakeDamage(float dmg)
     {
-        // Damage flashes the sprite red for 0.1 s. Health is not clamped, and the boss dies at
-        // zero or below.
+        // Damage flashes the sprite red for 0.1 s. Health is not clamped, and the boss dies once,
+        // on the hit that takes it to zero or below.
         StartCoroutine(ColorOnDamage());
         Health -= dmg;
-        if (Health <= 0)
+        if (Health <= 0 && Health + dmg > 0)
         {
             Death();
         }

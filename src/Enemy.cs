@@ -39,13 +39,14 @@ public class Enemy : MonoBehaviour, IDamageable
     }
 
     /// <summary>
-    /// Death can run again on later hits while health stays at or below 0.
+    /// Death runs once: later hits before the deferred destroy find the enemy already destroyed.
     /// </summary>
     public void TakeDamage(float amount)
     {
         health -= amount;
-        StartCoroutine(FlashSprite());
-        if (health <= 0)
+        if (damageSprite != null)
+            StartCoroutine(FlashSprite());
+        if (health <= 0 && !destroyed)
         {
             Death();
         }
@@ -75,7 +76,7 @@ public class Enemy : MonoBehaviour, IDamageable
 
         destroyed = true;
 
-        // The result is written back into the field, so each Death call scales it again.
+        // The result is written back into the field, so a Death called again would scale it again.
         rateOfSpawningHealthpickup = Mathf.Round(rateOfSpawningHealthpickup * Difficulty.healthpickUpIncrease);
         print("Enemy: " + this.gameObject.name + " " + rateOfSpawningHealthpickup);
         // Drop odds are roughly 1 in the rate. A rate of 1 or less always drops.

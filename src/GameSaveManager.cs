@@ -240,7 +240,14 @@ public class GameSaveManager : MonoBehaviour
 		if (gameData == null) 
 		{
 			// try to backup data, if that fails then just reset 
-			gameData = LoadGameDataFromFile ("save.backup");
+			try
+			{
+				gameData = LoadGameDataFromFile ("save.backup");
+			}
+			catch (Exception e)
+			{
+				Debug.LogError (e.Message);
+			}
 		} 
 		else 
 		{

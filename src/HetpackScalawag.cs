@@ -140,8 +140,8 @@ public class HetpackScalawag: Enemy
 		}
 		if (this.bulletNumPerShoot == 1)
 		{
-			this.angle = this.bulletShootAngle / 1f * 3.1415927f / ((float)Mathf.Max(this.bulletNumPerShoot - 1, 1));
-			this.currentAngle = -3.1415927f - this.bulletShootAngle / 1f / 1f * 3.1415927f;
+			this.angle = this.bulletShootAngle / 180f * 3.1415927f / ((float)Mathf.Max(this.bulletNumPerShoot - 1, 1));
+			this.currentAngle = -3.1415927f - this.bulletShootAngle / 1f / 180f * 3.1415927f;
 			Vector2 a2;
 			a2.y = Mathf.Sin(this.currentAngle);
 			a2.x = Mathf.Cos(this.currentAngle);

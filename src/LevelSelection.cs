@@ -21,11 +21,11 @@ public class LevelSelection : MonoBehaviour {
 	}
 	public void S2Escape()
 	{
-		PriraDor.TCSceneTransitionHelper.Instance.StartLoadingScene("Stage1_Escape");
+		PriraDor.TCSceneTransitionHelper.Instance.StartLoadingScene("Stage2_Escape");
 	}
 	public void S3Escape()
 	{
-		PriraDor.TCSceneTransitionHelper.Instance.StartLoadingScene("Stage2_Escape");
+		PriraDor.TCSceneTransitionHelper.Instance.StartLoadingScene("Stage3_Escape");
 	}
 
 	public void S1Gather()

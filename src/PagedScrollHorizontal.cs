@@ -79,7 +79,7 @@ public class PagedScrollHorizontal : MonoBehaviour {
 
         // Page n is centred at width/2 + width*n. For example, with width 800 the pages sit at x =
         // 400, 1200, 2000.
-        trans.position = new Vector3(0f, viewContentRect.rect.height/2 ) + new Vector3(pageSizeRect.rect.width / 2, 0f) +  new Vector3(pageSizeRect.rect.width, 0f) * CurrentPagesCount;
+        trans.localPosition = new Vector3(0f, viewContentRect.rect.height/2 ) + new Vector3(pageSizeRect.rect.width / 2, 0f) +  new Vector3(pageSizeRect.rect.width, 0f) * CurrentPagesCount;
         
         CurrentPagesCount++;
 

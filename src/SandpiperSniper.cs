@@ -59,7 +59,7 @@ public class SandpiperSniper: Enemy
 			}
 			float curDeg = this.gun.transform.localRotation.eulerAngles.z;
 			// Each frame closes a fraction of 5 × deltaTime of the gap, so the turn eases in.
-			this.gun.transform.Rotate(new Vector3(0f, 0f, (deg - curDeg) * Time.deltaTime * 5f));
+			this.gun.transform.Rotate(new Vector3(0f, 0f, Mathf.DeltaAngle(curDeg, deg) * Time.deltaTime * 5f));
 			this.lr.SetPosition(0, gun.transform.position);
 			this.lr.SetPosition(1, gun.transform.position + this.gun.transform.right.normalized * 50f);
 			yield return new WaitForSeconds(0.01f);

@@ -134,7 +134,7 @@ public GameObject SecondaryFireButton;
     }
     else if (parrotLauncherActive)
     {
-      return shipStats.energy > 1;
+      return shipStats.energy > 2;
     }
     else if (heavyCannonActive)
     {
@@ -142,7 +142,7 @@ public GameObject SecondaryFireButton;
     }
     else if (bubbleShieldActive)
     {
-      return shipStats.energy > 3;
+      return shipStats.energy > 6;
     }
     else if (steamLazerActive)
     {
@@ -194,8 +194,8 @@ public GameObject SecondaryFireButton;
       switchGunType();
     }
 
-    // The active flags are rebuilt from the selected name every frame, so only one primary flag is
-    // on. A name with no case leaves the flags as they were. The secondary flags are rebuilt in
+    // The active flags are rebuilt from the selected name every frame, so at most one primary flag
+    // is on. A name with no case leaves the flags as they were. The secondary flags are rebuilt in
     // primary mode too, so HasEnoughEnergyForSecondary judges the equipped secondary from the start.
     if (usingPrimaryWeapons) {
       switch (selectedPrimaryGun) {
@@ -214,6 +214,9 @@ public GameObject SecondaryFireButton;
         case "Boomerang":
         TurnOffAllPrimaryGuns();
         boomerangActive = true;
+        break;
+      case "Steam Lazer":
+        TurnOffAllPrimaryGuns();
         break;
       }
     }

@@ -18,6 +18,7 @@ public class SpawnerAction : BossAction
     /// </summary>
     public override IEnumerator StartAction(System.Action actionToCall)
     {
+        deathCount = 0;
         foreach (var spawn in SpawnList)
         {
             for (int i = 0; i < spawn.TimesToSpawn; i++)
@@ -35,7 +36,7 @@ public class SpawnerAction : BossAction
     {
         deathCount++;
         // Completes only when deaths equal the total planned spawns, e.g. entries of 3 and 2 need
-        // 5 deaths. Counts only go up, so a rerun never fires again.
+        // 5 deaths. Each run counts from zero.
         if (IsKey && deathCount - GetEnemyCount() == 0)
         {
             actionToCall.Invoke();

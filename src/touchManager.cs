@@ -124,7 +124,7 @@ public class touchManager : MonoBehaviour {
 				}
 
 
-				else if (Input.GetTouch(whichFingerMoving).phase == TouchPhase.Ended && gameStarted) {
+				else if (whichFingerMoving < Input.touchCount && Input.GetTouch(whichFingerMoving).phase == TouchPhase.Ended && gameStarted) {
 					// The release test reads the finger recorded in whichFingerMoving, not finger
 					// i, so any pass of the loop can clear the hold.
 					if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !SM.Won)

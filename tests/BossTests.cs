@@ -103,20 +103,23 @@ public class BossTests : GameTest
         var p = Prefab(1e6f);
         Act<WaitAction>(p, 0, key: true).TimeToWait = 2;
         Act<WaitAction>(p, 0, prot: true).TimeToWait = 0.5f;
+        Act<WaitAction>(p, 0).TimeToWait = 1;
         Act<ShootAction>(p, 0).EquippedGuns.Add(Gun(p, "A", 4));
         var m = Act<MovementAction>(p, 0, prot: true);
         m.Repeat = true;
         m.Speed = 4;
         m.Maneuvers = new() { V(60, 50), V(80, 50) };
         var minion = Scenes.Effect("Minion", 1);
-        Act<SpawnerAction>(p, 1, key: true).SpawnList = new() {
+        var spawner = Act<SpawnerAction>(p, 1, key: true);
+        spawner.SpawnList = new() {
             new() { ObjectToSpawn = minion, TimesToSpawn = 2, DelayBetweenSpawn = 0.5f },
             new() { ObjectToSpawn = minion, DelayBetweenSpawn = 1 } };
+        p.Stages.Add(new Boss.Stage { Actions = { spawner } });
         var boss = Spawn(p);
         At(1.5f);
-        Assert.False(Logged("Stage: 2/2"));
+        Assert.False(Logged("Stage: 2/3"));
         At(2.3f);
-        Assert.True(Logged("Stage: 2/2"));
+        Assert.True(Logged("Stage: 2/3"));
         int shots = N("A");
         float x = boss.transform.position.x;
         At(3.3f);
@@ -126,6 +129,9 @@ public class BossTests : GameTest
         Assert.NotNull(GameObject.Find("Minion(Clone)"));
         Assert.False(Logged("finished playing"));
         At(5.5f);
+        Assert.True(Logged("Stage: 3/3"));
+        // The same spawner runs again and counts its new deaths from zero.
+        At(8.8f);
         Assert.True(Logged("finished playing"));
     }
 

@@ -121,7 +121,10 @@ public class EnemyTests : FoeTest
         Assert.Equal(Color.red, e.damageSprite.color);
         Run(.1f);
         Assert.Equal(Color.white, e.damageSprite.color);
-        Until(Hit(1));
+        // A rocket blast and a bullet in the same frame.
+        e.TakeDamage(9);
+        e.TakeDamage(9);
+        Host.Step();
         Assert.False(e);
         Assert.Equal("+10", Find("Worth").GetComponentInChildren<TextMesh>().text);
         Assert.Equal(10, InGameMenu.Instance.currencySumThisRun);
@@ -152,13 +155,13 @@ public class EnemyTests : FoeTest
 
     void Anchor()
     {
-        var a = Foe<ArtilleryAnchor>("Anchor", 3, 1);
+        var a = Foe<ArtilleryAnchor>("Anchor", 3, 2);
         a.bulletPref = Scenes.EnemyBullet();
         a.cannons = new[] { 0, 1, 2 }.Select(i => Scenes.Child("Cannon", a.gameObject, -.5f, i * .3f).transform).ToArray();
         a.anchorNum = 2;
         a.xRange = new Vector2(4, 6);
-        a.StartYPosition = 6;
-        a.minYPosition = 2;
+        a.StartYPosition = 2;
+        a.minYPosition = -2;
         a.shootingDirection = Vector2.left;
         var e = Spawn(a);
         Host.Step();
@@ -166,7 +169,7 @@ public class EnemyTests : FoeTest
         Assert.InRange(x, 4, 6);
         Assert.Equal(new[] { true, true, false }, e.cannons.Select(c => c.gameObject.activeSelf));
         Run(3);
-        Assert.Equal(2, e.transform.position.y);
+        Assert.Equal(-2, e.transform.position.y);
         Assert.Equal(2, Shots().Length);
         Assert.All(Shots(), s => Assert.Equal(new Vector2(-(x + 5) / 2, 0), s.velocity));
     }
@@ -277,11 +280,10 @@ public class EnemyTests : FoeTest
     {
         var j = Scenes.Jetpack();
         j.bulletNumPerShoot = n;
-        j.bulletShootAngle = n == 1 ? 0 : 45;
         var e = Spawn(j);
         Until(() => Shots().Any());
         Assert.Equal(e.stayingXPosition, e.transform.position.x);
-        Assert.Equal(n == 3 ? new[] { -2f, 0, 2 } : new[] { 0f }, Shots().Select(s => Mathf.Round(s.velocity.y)).OrderBy(y => y));
+        Assert.Equal(n == 3 ? new[] { -2f, 0, 2 } : new[] { 4f }, Shots().Select(s => Mathf.Round(s.velocity.y)).OrderBy(y => y));
         Assert.All(Shots(), s => Assert.True(s.velocity.x < -4));
         Assert.Contains("shoot", e.mySprite.GetComponent<Animator>().firedTriggers);
         Run(1.05f);
@@ -314,6 +316,7 @@ public class EnemyTests : FoeTest
     void Parakeet()
     {
         var p = Foe<ParakeetElite>("Parakeet", 3, 2);
+        p.damageSprite = null;
         p.buffPref = Zone();
         p.randomMoveXRange = new Vector2(-1, 1);
         var e = Spawn(p, 7, 1);
@@ -360,6 +363,12 @@ public class EnemyTests : FoeTest
         Hurt();
         Run(.2f);
         Assert.False(dart);
+        // The ship below and right of the gun: the gun turns the short way and still hits it.
+        Grab(ship);
+        Mouse(new Vector3(4, -2));
+        var h = stats.health;
+        Run(2.5f);
+        Assert.True(stats.health < h);
     }
 
     [Fact]

@@ -134,6 +134,10 @@ public class MenuTests : MenuTest
     public void RefillsKeepThePartialIntervalToTheNext()
     {
         Remote("EnableAds=true");
+        PersistentManagers();
+        Host.Step();
+        // Before remote settings arrive no ad is counted, so no countdown is shown.
+        Assert.Equal("", AdsManager.Instance.TimeUntilNextDouble() + AdsManager.Instance.TimeUntilNextUpgrade());
         PastRun(16 - 5 / 3600.0, 30);
         var menu = Won();
         Assert.Equal(1, AdsManager.Instance.UpgradeAdsLeft);
@@ -223,13 +227,13 @@ public class NavigationTests : MenuTest
         Host.Step(2);
         Click("Boomerang"); Click("Heavy");
         var scenes = Enumerable.Range(0, 12).Select(i => i < 9 ? $"Stage{i / 3 + 1}_Level{i % 3 + 1}" : $"Stage{i - 8}_Gather").Concat(new[] {
-            "Stage1_Boss_Pete", "Stage2_Boss_Smellz", "Stage3_Boss_Polly", "Stage1EndlessMode", "Stage3EndlessMode", "Stage1_Escape" }).ToList();
+            "Stage1_Boss_Pete", "Stage2_Boss_Smellz", "Stage3_Boss_Polly", "Stage1EndlessMode", "Stage3EndlessMode", "Stage1_Escape", "Stage2_Escape", "Stage3_Escape" }).ToList();
         for (int i = 0; i < scenes.Count; i++, sel = new GameObject("LevelSelection").AddComponent<LevelSelection>())
         {
             Scene(scenes[i], ShopTests.Guns);
             Button("Go", sel.gameObject, new UnityAction[] { sel.S1Level1, sel.S1Level2, sel.S1Level3, sel.S2Level1, sel.S2Level2, sel.S2Level3,
                 sel.S3Level1, sel.S3Level2, sel.S3Level3, sel.S1Gather, sel.S2Gather, sel.S3Gather, sel.S1Boss, sel.S2Boss, sel.S3Boss,
-                sel.S1Endless, sel.S3Endless, sel.S1Escape }[i]).Click();
+                sel.S1Endless, sel.S3Endless, sel.S1Escape, sel.S2Escape, sel.S3Escape }[i]).Click();
             Assert.Equal(scenes[i], SceneManager.GetActiveScene().name);
         }
         Host.Step();
@@ -308,17 +312,19 @@ public class SaveTests : MenuTest
     }
 
     [Theory]
-    [InlineData("corrupt", true, 2)]
-    [InlineData("corrupt", false, 0)]
-    [InlineData(null, true, 2)]
-    [InlineData(null, false, 0)]
-    public void ABadSaveFallsBack(string content, bool backup, int level)
+    [InlineData("corrupt", "", 2)]
+    [InlineData("corrupt", null, 0)]
+    [InlineData("corrupt", "corrupt", 0)]
+    [InlineData(null, "", 2)]
+    [InlineData(null, null, 0)]
+    public void ABadSaveFallsBack(string content, string backup, int level)
     {
         Restart().SetUpgradeLevel("Armor", 2);
         Restart();
         File.Delete(folder + "/save.dat");
         if (content != null) File.WriteAllText(folder + "/save.dat", content);
-        if (!backup) File.Delete(folder + "/save.backup");
+        if (backup == null) File.Delete(folder + "/save.backup");
+        else if (backup != "") File.WriteAllText(folder + "/save.backup", backup);
         Assert.Equal(level, Restart().GetUpgradeLevel("Armor"));
         Assert.Equal(content != null, Host.Errors.Any());
     }

@@ -125,6 +125,21 @@ public class ShipControlTests : GameTest
         Assert.False(m.touchingShip);
     }
 
+    [Fact]
+    public void TheSecondFingerKeepsTheShipWhenTheFirstLifts()
+    {
+        var m = Level().GetComponent<ShipMovement>();
+        GameObject.Find("HoldingSpot").GetComponent<BoxCollider2D>().size = Vector2.one * 3;
+        Host.StepSeconds(4.1f);
+        Touch at(float x, float y, P p) => new Touch { position = Camera.main.WorldToScreenPoint(new Vector3(x, y)), phase = p };
+        Input.SetTouches(at(0, 3, P.Began), at(-5, 1, P.Began));
+        Host.Step();
+        Input.SetTouches(at(0, 3, P.Ended), at(-5, 1, P.Stationary));
+        Host.Step(2);
+        Assert.True(m.touchingShip);
+        Assert.Empty(Host.Errors);
+    }
+
     [Theory, InlineData(false), InlineData(true)]
     public void APressOnEmptySpaceGrabsNothing(bool touch)
     {
@@ -172,7 +187,7 @@ public class ShipControlTests : GameTest
         big.BigMissle.AddComponent<CircleCollider2D>();
         big.BigMissle.GetComponent<BigMissle>().bulletSpeed = 15;
         var prop = Pf<Boomerang>("BoomerangProp");
-        prop.gameObject.layer = 2;
+        prop.gameObject.AddComponent<CircleCollider2D>();
         prop.damage = 1;
         var (wall, passed) = (Target(0), Target(5, -3));
         Host.StepSeconds(1.02f);
@@ -186,7 +201,7 @@ public class ShipControlTests : GameTest
         Assert.True(Host.StepUntil(() => { if (missle) x = missle.transform.position.x; return !missle; }, 300));
         Assert.InRange(x, -1.5f, -0.5f);
         Assert.Equal(100, wall.health);
-        Object.Instantiate(prop.gameObject, passed.transform.position, Quaternion.identity);
+        Object.Instantiate(prop.gameObject, passed.transform.position + Vector3.right * .5f, Quaternion.identity);
         Host.Step(3);
         Assert.True(passed.health < 100);
         Assert.Empty(Host.Errors);
@@ -306,6 +321,18 @@ public class ShipControlTests : GameTest
             seen += (s.usingPrimaryWeapons ? s.selectedPrimaryGun : s.selectedSecondaryGun)[0];
         }
         Assert.Equal("VTSBBPHBD", seen);
+    }
+
+    [Fact]
+    public void TheSteamLazerInThePrimaryCycleStopsTheTriShot()
+    {
+        var s = Ship("Tri Shot");
+        Grab(s);
+        s.switchGuns();
+        Host.Step();
+        int shots = Group.childCount;
+        Host.StepSeconds(1.5f);
+        Assert.Equal(shots, Group.childCount);
     }
 
     [Fact]

@@ -159,10 +159,11 @@ public class ShopTests : MenuTest
         pages.initialPagesCount = 1;
         (pages.pageSizeRect = (RectTransform)view.transform).sizeDelta = new Vector2(800, 600);
         pages.viewContentRect = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
+        pages.viewContentRect.position = new Vector3(-500, 0);
         var page = Host.Prefab("Page").AddComponent<RectTransform>().gameObject;
         Host.Step();
         pages.AddPage(page);
-        Assert.Equal((2000f, 3, 2400f), (pages.AddPage(page).transform.position.x, pages.CurrentPagesCount, pages.viewContentRect.sizeDelta.x));
+        Assert.Equal((2000f, 3, 2400f), (pages.AddPage(page).transform.localPosition.x, pages.CurrentPagesCount, pages.viewContentRect.sizeDelta.x));
         var scroll = view.GetComponent<ScrollRect>();
         foreach (var (to, index) in new[] { (0.9f, 1), (1f, 2), (1f, 2), (0f, 1), (0f, 0), (0f, 0) })
         {

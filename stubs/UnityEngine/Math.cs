@@ -166,6 +166,12 @@ namespace UnityEngine
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
+        /// <summary>The shortest signed turn in degrees from current to target, in -180..180.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (float)((target - current) % 360.0 + 360.0) % 360f;
+            return d > 180f ? d - 360f : d;
+        }
     }
 
     public static class Random

@@ -37,7 +37,7 @@ public class SpawnMethodUniformRandom: SpawnMethod
         // the cap or overlap is lost rather than retried, and the interval still elapses.
         for (int i = 0; i < this.spawnNumber; i++)
         {
-            if (this.ExistingEnemiesCount() < this.maxOfTheSameType)
+            if (!this.checkMaxOfTheSameType || this.ExistingEnemiesCount() < this.maxOfTheSameType)
             {
                 Vector2 point = this.NextPosition();
 

@@ -10,8 +10,8 @@ public class TestWaveNumber: MonoBehaviour
         this.waveNumberLabel.text = this.waveIndex.ToString();
 
         // waveLengths holds seconds per wave: entry N-1 is wave N's length, so one entry is needed
-        // per wave reached.
-        if(this.timeCounter  > this.waveLengths[this.waveIndex-1] )
+        // per wave reached. Past the last entry the count stops.
+        if(this.waveIndex <= this.waveLengths.Count && this.timeCounter  > this.waveLengths[this.waveIndex-1] )
         {
             this.timeCounter = 0;
             this.waveIndex++;

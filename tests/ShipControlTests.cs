@@ -7,7 +7,8 @@ using P = UnityEngine.TouchPhase;
 public class ShipControlTests : GameTest
 {
     static void Near(Vector3 e, Vector3 a) => Assert.True((e - a).magnitude < 1e-3f, a + " not " + e);
-    static void Touch(Vector3 w, P p) => Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(w), phase = p });
+    static Touch At(float x, float y, P p) => new Touch { position = Camera.main.WorldToScreenPoint(new Vector3(x, y)), phase = p };
+    static void Touch(Vector3 w, P p) => Input.SetTouches(At(w.x, w.y, p));
 
     static Transform Group => GameObject.Find("BulletGroup").transform;
 
@@ -131,10 +132,9 @@ public class ShipControlTests : GameTest
         var m = Level().GetComponent<ShipMovement>();
         GameObject.Find("HoldingSpot").GetComponent<BoxCollider2D>().size = Vector2.one * 3;
         Host.StepSeconds(4.1f);
-        Touch at(float x, float y, P p) => new Touch { position = Camera.main.WorldToScreenPoint(new Vector3(x, y)), phase = p };
-        Input.SetTouches(at(0, 3, P.Began), at(-5, 1, P.Began));
+        Input.SetTouches(At(0, 3, P.Began), At(-5, 1, P.Began));
         Host.Step();
-        Input.SetTouches(at(0, 3, P.Ended), at(-5, 1, P.Stationary));
+        Input.SetTouches(At(0, 3, P.Ended), At(-5, 1, P.Stationary));
         Host.Step(2);
         Assert.True(m.touchingShip);
         Assert.Empty(Host.Errors);

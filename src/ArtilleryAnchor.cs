@@ -6,7 +6,7 @@ using UnityEngine;
 public class ArtilleryAnchor : Enemy
 {
     public EnemyBullet bulletPref;
-    public UnityEngine.Vector2 xRange;
+    public Vector2 xRange;
     /// <summary>
     /// anchorNum must not exceed cannons.Length, because ShootOnce indexes cannons up to anchorNum
     /// - 1.
@@ -33,7 +33,7 @@ public class ArtilleryAnchor : Enemy
         SetInitialTarget();
         InitializeCannons();
         // Position is chosen after SetInitialTarget runs.
-        StartXPosition = UnityEngine.Random.Range(xRange.x, xRange.y);
+        StartXPosition = Random.Range(xRange.x, xRange.y);
         startingPosition = new Vector2(StartXPosition, StartYPosition);
         transform.position = startingPosition;
     }
@@ -92,8 +92,8 @@ public class ArtilleryAnchor : Enemy
             EnemyBullet bullet = Instantiate(bulletPref);
             // Bullet speed is half the horizontal distance to the player, so it changes as the
             // player moves. Example: player at x = -6 and anchor at 4 gives a speed of 5.
-            float _gunDefaultSpeed = (-(ShipMovement.Instance.transform.position.x - transform.position.x))/2;
-            bullet.GetComponent<EnemyBulletRegular>().defaultSpeed = _gunDefaultSpeed;
+            float bulletSpeed = (-(ShipMovement.Instance.transform.position.x - transform.position.x))/2;
+            bullet.GetComponent<EnemyBulletRegular>().defaultSpeed = bulletSpeed;
             bullet.Shoot(cannons[i].position, shootingDirection);
         }
     }

@@ -9,6 +9,6 @@ public class BigGunSpawner : MonoBehaviour {
     /// </summary>
     public void spawnBigMissle()
     {
-        GameObject bulletTemp = Instantiate(BigMissle, transform.position, Quaternion.identity);
+        Instantiate(BigMissle, transform.position, Quaternion.identity);
     }
 }

@@ -10,7 +10,7 @@ using UnityEngine;
 [RequireComponent(typeof(SpriteRenderer))]
 public class Boss : MonoBehaviour, IDamageable
 {
-    int finishedStages;
+    int finishedKeyActions;
     public float Health;
     public Vector2 ScreenCoordsToSpawn;
     public bool Started;
@@ -56,7 +56,7 @@ public class Boss : MonoBehaviour, IDamageable
             #region Check to contiune with next stage
 
             // Checked every 0.1 s. A stage with no key actions moves on at once.
-            while (finishedStages != CountKeyStages(stage))
+            while (finishedKeyActions != CountKeyActions(stage))
             {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -81,7 +81,7 @@ public class Boss : MonoBehaviour, IDamageable
                 
             }
             // The counter is reset so the next stage starts counting from zero.
-            finishedStages = 0;
+            finishedKeyActions = 0;
             stageCounter++;
             #endregion
         }
@@ -91,7 +91,7 @@ public class Boss : MonoBehaviour, IDamageable
     /// <summary>
     /// Counts the key actions in a stage, which is how many finish reports the stage waits for.
     /// </summary>
-    static int CountKeyStages(Stage stage)
+    static int CountKeyActions(Stage stage)
     {
         int count = 0;
         foreach (BossAction BA in stage.Actions)
@@ -104,10 +104,10 @@ public class Boss : MonoBehaviour, IDamageable
         return count;
     }
 
-    void FinishStage(bool isProtected)
+    void FinishStage(bool uncounted)
     {   
-        if (!isProtected)
-            finishedStages++;
+        if (!uncounted)
+            finishedKeyActions++;
 
     }
     public void TakeDamage(float dmg)
@@ -139,7 +139,7 @@ public class Boss : MonoBehaviour, IDamageable
         // Requires an object named "Ship" with ShipMovement; the win is reported before the death
         // effect from Resources/PetesDeath is spawned and the boss is destroyed.
         GameObject.Find("Ship").GetComponent<ShipMovement>().YouWon();
-        GameObject PD = Instantiate(Resources.Load("PetesDeath"), transform.position, Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load("PetesDeath"), transform.position, Quaternion.identity);
         Destroy(gameObject);
     }
 }

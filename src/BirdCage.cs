@@ -6,12 +6,12 @@ public class BirdCage : Enemy {
     public float spawnSpeed;
     public GameObject spawnPosition;
 
-    float orgSpeed;
+    float spawnTimer;
     Vector3 stoppingPos;
 
 	// Use this for initialization
 	void Start () {
-        orgSpeed = spawnSpeed;
+        spawnTimer = spawnSpeed;
 
         this.SetInitialTarget();
 
@@ -28,8 +28,7 @@ public class BirdCage : Enemy {
 
         // Z of 10 is the distance in front of the camera used to turn screen pixels into world
         // space.
-        Vector3 position = Camera.main.ScreenToWorldPoint(new Vector3(centerX, centerY, 10));
-        return position;
+        return Camera.main.ScreenToWorldPoint(new Vector3(centerX, centerY, 10));
     }
 
     // Update is called once per frame
@@ -40,17 +39,17 @@ public class BirdCage : Enemy {
         // guarantees eventually.
         if (transform.position == stoppingPos)
         {
-            // orgSpeed acts as a countdown in seconds between spawns and is reset to spawnSpeed
+            // spawnTimer acts as a countdown in seconds between spawns and is reset to spawnSpeed
             // after each one.
-            orgSpeed -= 1 * Time.deltaTime;
-            if(orgSpeed < 0)
+            spawnTimer -= 1 * Time.deltaTime;
+            if(spawnTimer < 0)
             {
-                GameObject enemytemp = Instantiate(EnemyToSpawn, spawnPosition.transform.position, Quaternion.identity);
-                Kamakaze enemytempScript = enemytemp.GetComponent<Kamakaze>();
+                GameObject spawned = Instantiate(EnemyToSpawn, spawnPosition.transform.position, Quaternion.identity);
+                Kamakaze kamakaze = spawned.GetComponent<Kamakaze>();
                 // Spawned enemies must carry a Kamakaze component; waitTime is set to -1 before
                 // the spawned enemy's own logic reads it.
-                enemytempScript.waitTime = -1;
-                orgSpeed = spawnSpeed;
+                kamakaze.waitTime = -1;
+                spawnTimer = spawnSpeed;
             }
         }
 	}

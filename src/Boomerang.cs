@@ -13,13 +13,12 @@ public class Boomerang : MonoBehaviour {
     float timer = 1;
     Vector3 startPos;
     Vector3 endPos;
-    Vector2 upperLeft;
+    Vector2 upperRight;
     private bool goingForward = true;
 
 	// Use this for initialization
 	void Start () {
-        // This is the ship's upper right bound despite the field name.
-        upperLeft = GameObject.Find("Ship").GetComponent<ShipMovement>().sMovement.upperRight;
+        upperRight = GameObject.Find("Ship").GetComponent<ShipMovement>().sMovement.upperRight;
         rb = GetComponent<Rigidbody2D>();
 
         startPos = transform.position;

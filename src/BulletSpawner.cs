@@ -18,8 +18,8 @@ public class BulletSpawner : MonoBehaviour
         bGroup = GameObject.Find("BulletGroup");
         
         // Fire interval is the inverse of the rate; 10 per second gives a shot every 0.1 s.
-        float val = 1.0f / bulletRate;
-        InvokeRepeating("FireBullet", val, val);
+        float interval = 1.0f / bulletRate;
+        InvokeRepeating("FireBullet", interval, interval);
     }
 
     void FireBullet()

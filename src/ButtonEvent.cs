@@ -9,14 +9,14 @@ using UnityEngine.Events;
 public class ButtonEvent : MonoBehaviour {
 
     Button myButton;
-    PriraDor.TCSceneTransitionHelper SceneManager;
+    PriraDor.TCSceneTransitionHelper transitionHelper;
     public string Scene;
     bool UIButton;
 
     // Use this for initialization
     void Start ()
     {
-        SceneManager = PriraDor.TCSceneTransitionHelper.Instance;
+        transitionHelper = PriraDor.TCSceneTransitionHelper.Instance;
         // With a Button, only onClick loads the scene; OnMouseUp is then ignored so one click
         // never loads twice.
         if (GetComponent<Button>())
@@ -33,14 +33,14 @@ public class ButtonEvent : MonoBehaviour {
 	}
     void ChangeScenes()
     {
-        SceneManager.StartLoadingScene(Scene);
+        transitionHelper.StartLoadingScene(Scene);
     }
     private void OnMouseUp()
     {
         // Ignored while a GUI panel is up, so clicks behind the panel do not change scenes.
         if (!UIButton && !Difficulty.Instance.GUIup)
         {
-            SceneManager.StartLoadingScene(Scene);
+            transitionHelper.StartLoadingScene(Scene);
         }
     }
     

@@ -100,9 +100,9 @@ public class CorsairCrow : Enemy
         for (int i = 0; i < spawnNumber; i++)
         {
             // patternPosition needs at least spawnNumber entries.
-            GameObject ob = Instantiate(corsairCrowUnitPref, Vector3.zero, Quaternion.identity, patternPosition[i]);
-            ob.transform.localPosition = Vector3.zero;
-            units[i] = ob.GetComponent<CorsairCrowUnit>();
+            GameObject unitObject = Instantiate(corsairCrowUnitPref, Vector3.zero, Quaternion.identity, patternPosition[i]);
+            unitObject.transform.localPosition = Vector3.zero;
+            units[i] = unitObject.GetComponent<CorsairCrowUnit>();
         }
     }
 

@@ -23,8 +23,8 @@ public class EnemySpawner: MonoBehaviour
 		// spawner.
 		while (this.spawnAmount > 0)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.Enemy1, new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z), Quaternion.identity);
-			gameObject.transform.parent = base.transform;
+			GameObject enemy = UnityEngine.Object.Instantiate(this.Enemy1, transform.position, Quaternion.identity);
+			enemy.transform.parent = transform;
 			this.spawnAmount--;
 		}
 		this.spawnTime = this.orgTime;

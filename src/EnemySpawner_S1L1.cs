@@ -33,20 +33,20 @@ public class EnemySpawner_S1L1: MonoBehaviour
 		// Random.Range is excluded.
 		if (this.wave >= 2)
 		{
-			int num = UnityEngine.Random.Range(1, 3);
-			if (num == 1)
+			int burstSize = UnityEngine.Random.Range(1, 3);
+			if (burstSize == 1)
 			{
 				this.spawnAmount = 1;
 			}
-			else if (num == 2)
+			else if (burstSize == 2)
 			{
 				this.spawnAmount = 2;
 			}
 		}
 		while (this.spawnAmount > 0)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.JetPack, new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z), Quaternion.identity);
-			gameObject.transform.parent = base.transform;
+			GameObject jetPack = UnityEngine.Object.Instantiate(this.JetPack, transform.position, Quaternion.identity);
+			jetPack.transform.parent = transform;
 			this.spawnAmount--;
 		}
 		this.spawnTime = this.calcTimeJetPack;
@@ -62,8 +62,8 @@ public class EnemySpawner_S1L1: MonoBehaviour
 		}
 		while (this.spawnAmountFlyingFish > 0)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.FlyingFishFighter, new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z), Quaternion.identity);
-			gameObject.transform.parent = base.transform;
+			GameObject fish = UnityEngine.Object.Instantiate(this.FlyingFishFighter, transform.position, Quaternion.identity);
+			fish.transform.parent = transform;
 			this.spawnAmountFlyingFish--;
 		}
 		this.spawnTimeFlyingFish = this.calcTimeFlyingFish;

@@ -71,33 +71,33 @@ public class FlyingFishFighter : Enemy
 
 	private void Circling()
 	{
-		Vector2 vector = transform.position - (Vector3)circlingCenter;
-		float magnitude = vector.magnitude;
-		float num = circlingRadius - magnitude;
-		if (Mathf.Abs(num) > radiuError)
+		Vector2 fromCenter = transform.position - (Vector3)circlingCenter;
+		float magnitude = fromCenter.magnitude;
+		float radiusGap = circlingRadius - magnitude;
+		if (Mathf.Abs(radiusGap) > radiuError)
 		{
 			// Moves along the line to the centre at speed per fixed step; with the position then
 			// subtracted, it approaches when outside the circle, though inside it is pushed
 			// further in.
-			Vector3 vector2 = vector.normalized * Mathf.Abs(speed) * Time.fixedDeltaTime;
-			if (vector2.magnitude > Mathf.Abs(num))
+			Vector3 step = fromCenter.normalized * Mathf.Abs(speed) * Time.fixedDeltaTime;
+			if (step.magnitude > Mathf.Abs(radiusGap))
 			{
 				// Snaps onto the circle when one step would pass it, so the fish never oscillates
 				// across the radius.
-				transform.position = circlingCenter + vector.normalized * circlingRadius;
+				transform.position = circlingCenter + fromCenter.normalized * circlingRadius;
 			}
 			else
 			{
-				transform.position -= vector2;
+				transform.position -= step;
 			}
 		}
 		else
 		{
-			angle = Mathf.Atan2(vector.y, vector.x);
+			angle = Mathf.Atan2(fromCenter.y, fromCenter.x);
 			// Arc length over radius gives the angle step: speed 2, radius 4, step 0.02 adds 0.01
 			// rad. A negative speed circles the other way.
 			angle += Time.fixedDeltaTime * speed / circlingRadius;
-			if (angle < -3.14159274f)
+			if (angle < -Mathf.PI)
 			{
 				angle += Mathf.PI * 2f;
 			}
@@ -122,8 +122,8 @@ public class FlyingFishFighter : Enemy
 
 	public void Shoot()
 	{
-		EnemyBullet enemyBullet = Object.Instantiate(bulletPref);
-		enemyBullet.Shoot((Vector2)transform.position, Vector2.left);
+		EnemyBullet enemyBullet = Instantiate(bulletPref);
+		enemyBullet.Shoot(transform.position, Vector2.left);
 		Invoke("Shoot", Random.Range(shootInvervalRange.x, shootInvervalRange.y));
 	}
 }

@@ -35,8 +35,7 @@ public class EscapeSpawner: MonoBehaviour
 				this.randomSpawnPoint = UnityEngine.Random.Range(0, this.spawnPoints.Count);
 				if (!this.aimed)
 				{
-					GameObject value = UnityEngine.Object.Instantiate(this.friendlies[this.randomFriendly], this.spawnPoints[this.randomSpawnPoint].transform.position, Quaternion.identity);
-					this.spawnedObj = value;
+					this.spawnedObj = UnityEngine.Object.Instantiate(this.friendlies[this.randomFriendly], this.spawnPoints[this.randomSpawnPoint].transform.position, Quaternion.identity);
 					// The prefab must carry EscapeSpawner. Speed is copied at spawn, so later
 					// increases skip objects already flying.
 					this.spawnedObj.GetComponent<EscapeSpawner>().SpawnedObjectSpeed = this.SpawnedObjectSpeed;
@@ -60,29 +59,28 @@ public class EscapeSpawner: MonoBehaviour
 		{
 			if (!this.aimed)
 			{
-				base.transform.Translate(new Vector3(-this.SpawnedObjectSpeed * Time.deltaTime, 0f, 0f));
+				transform.Translate(new Vector3(-this.SpawnedObjectSpeed * Time.deltaTime, 0f, 0f));
 			}
 			else
 			{
 				// An aimed object sticks to the player's ship instead of scrolling.
-				base.transform.position = this.playerShip.transform.position;
+				transform.position = this.playerShip.transform.position;
 			}
-			if (base.transform.position.x < -15f)
+			if (transform.position.x < -15f)
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 			}
 		}
 	}
 
 	private IEnumerator waitToSpawnAimed()
 	{
-		GameObject GO = UnityEngine.Object.Instantiate(this.aimEffect, this.playerShip.transform.position, Quaternion.identity);
-		GO.GetComponent<EscapeSpawner>().playerShip = this.playerShip;
+		GameObject marker = UnityEngine.Object.Instantiate(this.aimEffect, this.playerShip.transform.position, Quaternion.identity);
+		marker.GetComponent<EscapeSpawner>().playerShip = this.playerShip;
 		yield return new WaitForSeconds(2f);
 		this.spawnedObj = UnityEngine.Object.Instantiate(this.friendlies[this.randomFriendly], new Vector3(this.spawnPoints[this.randomSpawnPoint].transform.position.x, this.playerShip.transform.position.y, 0f), 
 		Quaternion.identity);								
 		this.spawnedObj.GetComponent<EscapeSpawner>().SpawnedObjectSpeed = this.SpawnedObjectSpeed;
-		yield break;
 	}
 
 	public List<GameObject> friendlies = new List<GameObject>();

@@ -42,17 +42,17 @@ public class dumbfireRocket : MonoBehaviour {
         {
             // Explosion damages every enemy in blastRadius in the same frame, using Enemy first
             // and Boss otherwise.
-            Collider2D[] col = Physics2D.OverlapCircleAll(transform.position, blastRadius);
-            print("lenght is ------ " + col.Length);
-            if (col.Length > 0)
+            Collider2D[] inBlast = Physics2D.OverlapCircleAll(transform.position, blastRadius);
+            print("lenght is ------ " + inBlast.Length);
+            if (inBlast.Length > 0)
             {
-                foreach (Collider2D obj in col)
+                foreach (Collider2D hitCollider in inBlast)
                 {
-                    if (obj.tag == "Enemy")
+                    if (hitCollider.tag == "Enemy")
                     {
                         print("DESTROYED");
-                        Enemy tempEnemy = obj.gameObject.GetComponent<Enemy>();
-                        Boss tempBoss = obj.gameObject.GetComponent<Boss>();
+                        Enemy tempEnemy = hitCollider.gameObject.GetComponent<Enemy>();
+                        Boss tempBoss = hitCollider.gameObject.GetComponent<Boss>();
                         if (tempEnemy)
                         {
                             tempEnemy.TakeDamage(damage);

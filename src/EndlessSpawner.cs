@@ -42,8 +42,8 @@ public class EndlessSpawner : MonoBehaviour {
             SpawnInterval -= (1 * Time.deltaTime);
             if (SpawnInterval < 0)
             {
-                int random = UnityEngine.Random.Range(0, Enemies.Count);
-                Instantiate(Enemies[random], new Vector3(13f,0,0), Quaternion.identity);
+                int index = UnityEngine.Random.Range(0, Enemies.Count);
+                Instantiate(Enemies[index], new Vector3(13f,0,0), Quaternion.identity);
                 SpawnInterval = orgSpawn;
             }
             if (orgSpawn > fastestRate)

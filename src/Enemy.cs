@@ -104,9 +104,9 @@ public class Enemy : MonoBehaviour, IDamageable
         {
             if (CurrencyEffect != null)
             {
-               var ob = Instantiate(CurrencyEffect, transform.position, Quaternion.identity);
+               var effect = Instantiate(CurrencyEffect, transform.position, Quaternion.identity);
                // CurrencyEffect needs a grandchild holding a TextMesh.
-               var child = ob.transform.GetChild(0).transform.GetChild(0);
+               var child = effect.transform.GetChild(0).transform.GetChild(0);
                child.GetComponent<TextMesh>().text = "+"+Worth.ToString();
             }
             GameSaveManager.Instance.Currency += Worth;
@@ -138,8 +138,8 @@ public class Enemy : MonoBehaviour, IDamageable
 
     void SpawnHealthPick()
     {
-        var go = Instantiate(Resources.Load("HealthPickup", typeof(GameObject))) as GameObject;
-        go.transform.position = this.transform.position;
+        var pickup = Instantiate(Resources.Load("HealthPickup", typeof(GameObject))) as GameObject;
+        pickup.transform.position = this.transform.position;
     }
 
     IEnumerator FlashSprite()

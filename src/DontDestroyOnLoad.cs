@@ -14,7 +14,7 @@ public class DontDestroyOnLoad : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         // The menu music copy is dropped once a scene whose name contains "Stage" becomes active.
-        if (transform.gameObject.name == "Menu_BG_Music(Clone)")
+        if (gameObject.name == "Menu_BG_Music(Clone)")
         {
             if (SceneManager.GetActiveScene().name.Contains("Stage"))
             {

@@ -58,7 +58,7 @@ public class FlakCannonFlunky : Enemy
         if (offset.magnitude > Error)
         {
             //Get expectmovement
-            Vector3 expectMovementOffset = (Vector3)offset.normalized * Mathf.Abs(speed) * Time.fixedDeltaTime;
+            Vector3 expectMovementOffset = offset.normalized * Mathf.Abs(speed) * Time.fixedDeltaTime;
 
             //Cap!
             if (expectMovementOffset.magnitude > offset.magnitude)

@@ -42,8 +42,8 @@ public class HetpackScalawag: Enemy
 		this.state = MoveState.MoveToX;
 		this.SetInitialTarget();
 		// Keeps the spawn X but moves the enemy to a random height between -3 and 4.5.
-		this.randomSpot = new Vector3(base.transform.position.x, UnityEngine.Random.Range(-3f, 4.5f), 0f);
-		base.transform.position = this.randomSpot;
+		this.randomSpot = new Vector3(transform.position.x, UnityEngine.Random.Range(-3f, 4.5f), 0f);
+		transform.position = this.randomSpot;
 	}
 
 	private void FixedUpdate()
@@ -77,19 +77,19 @@ public class HetpackScalawag: Enemy
 
 	private void MoveToX()
 	{
-		Vector3 position = base.transform.position;
+		Vector3 position = transform.position;
 		position.x -= this.moveToXSpeed * Time.fixedDeltaTime;
 		// Uses <= so that an overshoot within one step is clamped back onto the target X.
 		if (position.x <= stayingXPosition)
 		{
 			position.x = this.stayingXPosition;
 			this.state = MoveState.Shooting;
-			base.transform.position = position;
+			transform.position = position;
 			// This is started once, because the state has already left MoveToX.
-			base.StartCoroutine(Shooting());
+			StartCoroutine(Shooting());
 			return;
 		}
-		base.transform.position = position;
+		transform.position = position;
 	}
 
 	private IEnumerator Shooting()
@@ -107,9 +107,9 @@ public class HetpackScalawag: Enemy
 
 	private void Leaving()
 	{
-		Vector3 position = base.transform.position;
+		Vector3 position = transform.position;
 		position.x -= this.speed * Time.fixedDeltaTime;
-		base.transform.position = position;
+		transform.position = position;
 	}
 
 	private void ShootOnce()
@@ -119,33 +119,33 @@ public class HetpackScalawag: Enemy
 		{
 			this.anim.SetTrigger("shoot");
 			this.animPlayed = true;
-			base.StartCoroutine(PlayAnimTimer());
+			StartCoroutine(PlayAnimTimer());
 		}
 		// Only counts of 1 and 3 fire anything. Any other bulletNumPerShoot fires no bullets.
 		if (this.bulletNumPerShoot == 3)
 		{
 			// Spreads the fan evenly. With 45°, the step is 22.5° and the first shot points at
 			// -202.5°, so the bullets leave at 157.5°, 180° and 202.5°, centred on straight left.
-			this.angle = this.bulletShootAngle / 180f * 3.1415927f / ((float)Mathf.Max(this.bulletNumPerShoot - 1, 1));
-			this.currentAngle = -3.1415927f - this.bulletShootAngle / 2f / 180f * 3.1415927f;
+			this.angle = this.bulletShootAngle / 180f * Mathf.PI / Mathf.Max(this.bulletNumPerShoot - 1, 1);
+			this.currentAngle = -Mathf.PI - this.bulletShootAngle / 2f / 180f * Mathf.PI;
 			for (int i = 0; i < this.bulletNumPerShoot; i++)
 			{
-				Vector2 a;
-				a.y = Mathf.Sin(this.currentAngle);
-				a.x = Mathf.Cos(this.currentAngle);
-				Object.Instantiate<EnemyBullet>(this.bulletPref).Shoot(this.shootPosition.position, a, null, null);
+				Vector2 direction;
+				direction.y = Mathf.Sin(this.currentAngle);
+				direction.x = Mathf.Cos(this.currentAngle);
+				Object.Instantiate<EnemyBullet>(this.bulletPref).Shoot(this.shootPosition.position, direction, null, null);
 				this.currentAngle += this.angle;
 			}
 			return;
 		}
 		if (this.bulletNumPerShoot == 1)
 		{
-			this.angle = this.bulletShootAngle / 180f * 3.1415927f / ((float)Mathf.Max(this.bulletNumPerShoot - 1, 1));
-			this.currentAngle = -3.1415927f - this.bulletShootAngle / 1f / 180f * 3.1415927f;
-			Vector2 a2;
-			a2.y = Mathf.Sin(this.currentAngle);
-			a2.x = Mathf.Cos(this.currentAngle);
-			Object.Instantiate<EnemyBullet>(this.bulletPref).Shoot(this.shootPosition.position, a2, null, null);
+			this.angle = this.bulletShootAngle / 180f * Mathf.PI / Mathf.Max(this.bulletNumPerShoot - 1, 1);
+			this.currentAngle = -Mathf.PI - this.bulletShootAngle / 1f / 180f * Mathf.PI;
+			Vector2 direction;
+			direction.y = Mathf.Sin(this.currentAngle);
+			direction.x = Mathf.Cos(this.currentAngle);
+			Object.Instantiate<EnemyBullet>(this.bulletPref).Shoot(this.shootPosition.position, direction, null, null);
 		}
 	}
 }

@@ -14,8 +14,8 @@ public class MechanizedMissileMonkey: Enemy
 	public Sprite monkey2;
 	private void Start()
 	{
-		this.rb = base.GetComponent<Rigidbody2D>();
-		base.StartCoroutine(ActCoroutine());
+		this.rb = GetComponent<Rigidbody2D>();
+		StartCoroutine(ActCoroutine());
 	}
 
 	private void FixedUpdate()
@@ -34,12 +34,11 @@ public class MechanizedMissileMonkey: Enemy
             targetIndex = (targetIndex + 1) % waypoints.Length;
             moveCount = (moveCount + 1) % shootMovementsInterval;
             Vector2 desiredPos = this.movementCenter + this.waypoints[targetIndex];
-            Vector2 disFromT = desiredPos - (Vector2)transform.position;
-            Vector2 desriedV = (disFromT).normalized * speed;
-            rb.velocity = desriedV;
+            Vector2 offset = desiredPos - (Vector2)transform.position;
+            rb.velocity = offset.normalized * speed;
             // Travel time is distance over speed. For example, 3 units at speed 1.5 takes 2 s.
             // Velocity is not cleared, so the body drifts on until the next leg.
-            float time = (disFromT).magnitude / speed;
+            float time = offset.magnitude / speed;
 			yield return new WaitForSeconds(time);
 			// Fires once per lap, on arriving at waypoint 0.
 			if (targetIndex == 0)
@@ -52,9 +51,9 @@ public class MechanizedMissileMonkey: Enemy
 		// Keeps only one live bullet. Unity treats a destroyed bullet as false here.
 		if (!this.myBullet)
 		{
-			this.myBullet = (Object.Instantiate(this.bulletPref) as EnemyBullet);
-			this.myBullet.Shoot(base.transform.position, Vector2.left, null, ShipMovement.Instance.gameObject);
-			base.StartCoroutine(this.SwapSprites());
+			this.myBullet = Object.Instantiate(this.bulletPref);
+			this.myBullet.Shoot(transform.position, Vector2.left, null, ShipMovement.Instance.gameObject);
+			StartCoroutine(this.SwapSprites());
 		}
 	}
 

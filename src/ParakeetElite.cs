@@ -13,8 +13,8 @@ public class ParakeetElite: Enemy
 	public float stayTime = 2f;
 	private void Start()
 	{
-		this.rb = base.GetComponent<Rigidbody2D>();
-		base.StartCoroutine(ActCoroutine());
+		this.rb = GetComponent<Rigidbody2D>();
+		StartCoroutine(ActCoroutine());
 	}
 
 	private void FixedUpdate()
@@ -24,16 +24,15 @@ public class ParakeetElite: Enemy
 	private IEnumerator ActCoroutine()
 	{
 		// The buff is created once, and Death removes it before the base handling runs.
-		this.buff = (Object.Instantiate(this.buffPref) as GameObject);
+		this.buff = Object.Instantiate(this.buffPref);
 		while (true)
 		{
 			// Picks a random point in the X and Y ranges around movementCenter.
 			Vector2 desiredPos = this.movementCenter + Random.Range(this.randomMoveXRange.x, this.randomMoveXRange.y) * Vector2.right + Random.Range(this.randomMoveYRange.x, this.randomMoveYRange.y) * Vector2.up;
-			Vector2 disFromT = desiredPos - (Vector2)base.transform.position;
-			Vector2 desriedV = disFromT.normalized * this.speed;
-			this.rb.velocity = desriedV;
-			float d = disFromT.magnitude / this.speed;
-			yield return new WaitForSeconds(d);
+			Vector2 offset = desiredPos - (Vector2)transform.position;
+			this.rb.velocity = offset.normalized * this.speed;
+			float travelTime = offset.magnitude / this.speed;
+			yield return new WaitForSeconds(travelTime);
 			// Halts on arrival, then pauses for stayTime before the next leg.
 			this.rb.velocity = Vector2.zero;
 			yield return new WaitForSeconds(this.stayTime);

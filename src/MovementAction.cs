@@ -54,10 +54,8 @@ public class MovementAction : BossAction
     {
         Vector2 worldPos = BUtils.PercentageToWorldPosition(point);
         Vector2 dir = worldPos - (Vector2)transform.position;
-        Vector2 ourSpeed = dir.normalized * Speed; 
-        GetComponent<Rigidbody2D>().velocity = ourSpeed;
+        GetComponent<Rigidbody2D>().velocity = dir.normalized * Speed;
 
-        float idkrightnow = dir.magnitude / Speed;
-        return idkrightnow;
+        return dir.magnitude / Speed;
     }
 }

@@ -83,8 +83,8 @@ public class Gun : MonoBehaviour {
         if(firstShot){
             for (int i = 0; i<6; i++){
 
-                int houi = (i-4) * 15; 
-                var bullet = Instantiate(bulletPrefab, gunShootPoint.transform.position, transform.rotation * Quaternion.Euler(0,0, houi)).GetComponent<EnemyBullet>();
+                int angle = (i-4) * 15; 
+                var bullet = Instantiate(bulletPrefab, gunShootPoint.transform.position, transform.rotation * Quaternion.Euler(0,0, angle)).GetComponent<EnemyBullet>();
                 bullet.Shoot(bullet.transform.position, -bullet.transform.right);
             }
             firstShot = false;
@@ -107,7 +107,7 @@ public class Gun : MonoBehaviour {
     }
 
     
-    //BIGSHOT ANIMATeeeYTEYeYtte
+    // Big shot animation
     public IEnumerator BigBulletAnimateOut(UnityAction callback = null) {
         aim = true;
         StartCoroutine(AimToTarget());

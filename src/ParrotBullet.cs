@@ -76,10 +76,10 @@ public class ParrotBullet : MonoBehaviour {
 
         // blastRadius is an int, so blastRadius/2 uses integer division: a radius of 3 gives a
         // trigger radius of 1, and a radius of 1 gives 0.
-        RaycastHit2D collider = Physics2D.CircleCast(transform.position, blastRadius/2, Vector3.zero);
-        if (collider)
+        RaycastHit2D hit = Physics2D.CircleCast(transform.position, blastRadius/2, Vector3.zero);
+        if (hit)
         {
-            if (collider.collider.tag == "Enemy")
+            if (hit.collider.tag == "Enemy")
             {
                 triggered = true;
                 rb.velocity = Vector3.zero;
@@ -89,7 +89,7 @@ public class ParrotBullet : MonoBehaviour {
         // trigger radius, and then the bullet is destroyed in the same frame.
         if (triggered)
         {
-            Collider2D[] enemiesHit = Physics2D.OverlapCircleAll(transform.position, (float)blastRadius);
+            Collider2D[] enemiesHit = Physics2D.OverlapCircleAll(transform.position, blastRadius);
             if (enemiesHit.Length > 0)
             {
                 foreach (Collider2D h in enemiesHit)

@@ -19,8 +19,7 @@ public class Kamakaze : Enemy {
 	{
 		float randomY = Random.Range (0, Screen.height);
 		float randomX = Screen.width/2 + Screen.width/4;
-		Vector3 pos = Camera.main.ScreenToWorldPoint (new Vector3(randomX, randomY, 10));
-		return pos;
+		return Camera.main.ScreenToWorldPoint (new Vector3(randomX, randomY, 10));
 	}
 
 	// Update is called once per frame

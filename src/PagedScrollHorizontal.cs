@@ -38,7 +38,7 @@ public class PagedScrollHorizontal : MonoBehaviour {
     // The internally record of player finger's X position on last frame. Used for checking moving direction
     private float lastDragX;
     // Wthether the ScrollView should adjust its position
-    private bool adjustPositoin = true;
+    private bool adjustPosition = true;
     // The X position ScrollView should lerp towards
     private float desScrollX;
 
@@ -56,7 +56,7 @@ public class PagedScrollHorizontal : MonoBehaviour {
 	// Use LateUpdate to prevent conlicts with ScollRect's internal Lerping
 	void LateUpdate () {
         // Easing is paused while a drag is in progress, so it does not fight the finger.
-        if(adjustPositoin)
+        if(adjustPosition)
         {
             AdjustPosition();
         }
@@ -98,7 +98,7 @@ public class PagedScrollHorizontal : MonoBehaviour {
     public void StopDrag()
     {
         Debug.Log("StartAdjustPosition");
-        adjustPositoin = true;
+        adjustPosition = true;
         if (currentDragDirectionRight)
         {
             CurrentShowPageIndex++;
@@ -137,7 +137,7 @@ public class PagedScrollHorizontal : MonoBehaviour {
     public void StartDrag()
     {
         Debug.Log("StopAdjustPosition");
-        adjustPositoin = false;
+        adjustPosition = false;
         lastDragX = scrollRect.horizontalNormalizedPosition;
     }
 

@@ -30,7 +30,7 @@ public class PollyLazer : MonoBehaviour {
 		{
 			if (timer < 0) 
 			{
-				GameObject chargeObj = (GameObject)Instantiate (charging, spawnPoint.transform.position, Quaternion.identity);
+				GameObject chargeObj = Instantiate (charging, spawnPoint.transform.position, Quaternion.identity);
 				chargeObj.transform.parent = transform;
 				StartCoroutine (fireLazer ());
 				timer = intervals;
@@ -45,7 +45,7 @@ public class PollyLazer : MonoBehaviour {
 	IEnumerator fireLazer()
 	{
 		yield return new WaitForSeconds (2);
-		GameObject spawnedLazer = Instantiate( lazer, spawnPoint.transform.position, Quaternion.identity) as GameObject;
+		GameObject spawnedLazer = Instantiate( lazer, spawnPoint.transform.position, Quaternion.identity);
 		spawnedLazer.transform.parent = transform;
 	}
 

@@ -5,9 +5,8 @@ public class ProgressManager : MonoBehaviour {
 	public bool isBossLevel;
 
 	public Slider progressSlider;
-	WaveManager spawner1;
+	WaveManager waveManager;
 	Boss bossScript;
-	private float t;
 
 	float bossMaxHealth;
 
@@ -26,9 +25,9 @@ public class ProgressManager : MonoBehaviour {
 		} 
 		else 
 		{
-			spawner1 = GameObject.Find ("WaveManager").GetComponent<WaveManager> ();
-			progressSlider.maxValue = spawner1.totalLevelTime;
-			progressSlider.value = spawner1.totalTimeUsed;
+			waveManager = GameObject.Find ("WaveManager").GetComponent<WaveManager> ();
+			progressSlider.maxValue = waveManager.totalLevelTime;
+			progressSlider.value = waveManager.totalTimeUsed;
 		}
 
 	}
@@ -38,12 +37,12 @@ public class ProgressManager : MonoBehaviour {
 	{
 		if(isBossLevel)
 		{
-			float damagepercent = bossScript.Health / bossMaxHealth;
-			progressSlider.value = (1 - damagepercent)*100;
+			float healthLeft = bossScript.Health / bossMaxHealth;
+			progressSlider.value = (1 - healthLeft)*100;
 		}
 		else
 		{
-			progressSlider.value = spawner1.totalTimeUsed;
+			progressSlider.value = waveManager.totalTimeUsed;
 		}
 	}
 }

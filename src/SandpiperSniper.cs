@@ -15,11 +15,11 @@ public class SandpiperSniper: Enemy
 	{
 		this.player = GameObject.FindWithTag("Player");
 		// Index 0 is this object itself, so the gun must be the first child transform.
-		this.gun = base.GetComponentsInChildren<Transform>()[1].gameObject;
+		this.gun = GetComponentsInChildren<Transform>()[1].gameObject;
 		this.lr = this.gun.GetComponent<LineRenderer>();
 		this.lr.enabled = false;
-		this.rb = base.GetComponent<Rigidbody2D>();
-		base.StartCoroutine(this.MoveToPos());
+		this.rb = GetComponent<Rigidbody2D>();
+		StartCoroutine(this.MoveToPos());
 	}
 
 	private IEnumerator MoveToPos()
@@ -37,15 +37,15 @@ public class SandpiperSniper: Enemy
 
 	public void Shoot()
 	{
-		base.StartCoroutine(Aim());
+		StartCoroutine(Aim());
 	}
 
 	private IEnumerator Aim()
 	{
 		this.lr.enabled = true;
 		// Tracks the player for 1 second, then fires along the gun's right axis.
-		float time = Time.time + 1f;
-		while (Time.time < time)
+		float aimEnd = Time.time + 1f;
+		while (Time.time < aimEnd)
 		{
 			Vector2 playerCords = this.player.transform.position;
 			Vector2 gunCords = this.gun.transform.position;
@@ -64,9 +64,9 @@ public class SandpiperSniper: Enemy
 			this.lr.SetPosition(1, gun.transform.position + this.gun.transform.right.normalized * 50f);
 			yield return new WaitForSeconds(0.01f);
 		}
-		GameObject GO = (Object.Instantiate(this.bulletPref) as GameObject);
-		EnemyBulletRegular bul = GO.GetComponent<EnemyBulletRegular>();
-		bul.Shoot(BulletSpawnPoint.position, this.gun.transform.right.normalized, null, null);
+		GameObject bulletObj = Object.Instantiate(this.bulletPref);
+		EnemyBulletRegular bullet = bulletObj.GetComponent<EnemyBulletRegular>();
+		bullet.Shoot(BulletSpawnPoint.position, this.gun.transform.right.normalized, null, null);
 		this.lr.enabled = false;
 		// The loop is aim 1 s, fire, wait 1 s, repeat, for as long as the object exists.
 		StartCoroutine(waitToShoot(1f));

@@ -32,7 +32,6 @@ public class ShipAbilities : MonoBehaviour
     ShipMovement SM;
     public GameObject spawnPoint;
     ShipStats SS;
-    float t;
 
     // Start is called before the first frame update
     void Start()
@@ -62,8 +61,8 @@ public class ShipAbilities : MonoBehaviour
         // Each volley is 12 pellets: one at 42 degrees, then 11 more stepping down 7 degrees each,
         // ending at -35.
         bulletRotation = new Vector3(0f, 0f, 42f);
-        var mB = Instantiate(ShotgunPellet, spawnPoint.transform.position, Quaternion.identity);
-        mB.transform.eulerAngles = bulletRotation;
+        var pellet = Instantiate(ShotgunPellet, spawnPoint.transform.position, Quaternion.identity);
+        pellet.transform.eulerAngles = bulletRotation;
         while (Cycles<11)
         {
             Cycles +=1;
@@ -81,9 +80,9 @@ public class ShipAbilities : MonoBehaviour
 
     void SpawnScrapBullets()
     {
-        var mB = Instantiate(ShotgunPellet, spawnPoint.transform.position, Quaternion.identity);
+        var pellet = Instantiate(ShotgunPellet, spawnPoint.transform.position, Quaternion.identity);
         bulletRotation.z -= 7f;
-        mB.transform.eulerAngles = bulletRotation;
+        pellet.transform.eulerAngles = bulletRotation;
     }
 
     IEnumerator WaitToCastScrapBarrage()

@@ -118,11 +118,11 @@ public class ShipMovement : MonoBehaviour{
         GameSaveManager.Instance.Save();
         if (SceneManager.GetActiveScene().name == "Stage3_Boss_Polly")
         {
-            GameObject[] allenemies = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach(GameObject myenemmies in allenemies)
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            foreach(GameObject enemy in enemies)
             {
-                GameObject DS = Instantiate(DeathSmall3, myenemmies.transform.position, Quaternion.identity);
-                Destroy (myenemmies);
+                Instantiate(DeathSmall3, enemy.transform.position, Quaternion.identity);
+                Destroy (enemy);
             }
             lowerVolumeForCredits();
             

@@ -34,7 +34,7 @@ public class ShootAction : BossAction
             {
                 gun.InvokeRepeating("Shoot", 0f, 1 / gun.ShootRate);
             }
-            yield return new WaitForSeconds(0f); ;
+            yield return new WaitForSeconds(0f);
         }
     }
 

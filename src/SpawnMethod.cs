@@ -32,8 +32,8 @@ public class SpawnMethod:MonoBehaviour
         if (!this.waveRef.managerRef.MaxEnemies.ContainsKey(this.enemyPrefScript.enemyType))
             return 0;
 
-        var maxEnemes = this.waveRef.managerRef.MaxEnemies[this.enemyPrefScript.enemyType];
-        return maxEnemes.Count;
+        var sameTypeEnemies = this.waveRef.managerRef.MaxEnemies[this.enemyPrefScript.enemyType];
+        return sameTypeEnemies.Count;
     }
 
     protected bool CheckOverlaping(Vector2 newPos, float radius)
@@ -42,10 +42,10 @@ public class SpawnMethod:MonoBehaviour
         if (!this.waveRef.managerRef.MaxEnemies.ContainsKey(this.enemyPrefScript.enemyType))
             return false;
 
-        var maxEnemes = this.waveRef.managerRef.MaxEnemies[this.enemyPrefScript.enemyType];
-        for (int i = 0; i < maxEnemes.Count; i++)
+        var sameTypeEnemies = this.waveRef.managerRef.MaxEnemies[this.enemyPrefScript.enemyType];
+        for (int i = 0; i < sameTypeEnemies.Count; i++)
         {
-            if (Vector3.Distance(maxEnemes[i].transform.position, newPos) < radius)
+            if (Vector3.Distance(sameTypeEnemies[i].transform.position, newPos) < radius)
                 return true;
         }
 

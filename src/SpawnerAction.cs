@@ -24,15 +24,15 @@ public class SpawnerAction : BossAction
             for (int i = 0; i < spawn.TimesToSpawn; i++)
             {
                 yield return new WaitForSeconds(spawn.DelayBetweenSpawn);
-                var obj = GameObject.Instantiate(spawn.ObjectToSpawn);
-                var controller = obj.AddComponent<WaitForDeath>();
-                controller.ActionToCallWhenDestroyed = delegate { OnSpawnDestroyed(obj, actionToCall); };
+                var spawned = GameObject.Instantiate(spawn.ObjectToSpawn);
+                var deathWatch = spawned.AddComponent<WaitForDeath>();
+                deathWatch.ActionToCallWhenDestroyed = delegate { OnSpawnDestroyed(actionToCall); };
             }
 
         }
     }
 
-    private void OnSpawnDestroyed(GameObject obj, System.Action actionToCall)
+    private void OnSpawnDestroyed(System.Action actionToCall)
     {
         deathCount++;
         // Completes only when deaths equal the total planned spawns, e.g. entries of 3 and 2 need

@@ -54,32 +54,32 @@ public class SteamLazer : MonoBehaviour {
     {
         if (!isEnemies)
         {
-            RaycastHit2D[] collider = Physics2D.CircleCastAll(transform.position, castSize, Vector2.right,100, LM);
-            foreach (RaycastHit2D h in collider)
+            RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, castSize, Vector2.right,100, LM);
+            foreach (RaycastHit2D h in hits)
             {
                 if (h.collider != null)
                 {
                     if (h.collider.tag == "Enemy")
                     {
-                        Enemy e = h.transform.gameObject.GetComponent<Enemy>();
-                        Boss b = h.transform.gameObject.GetComponent<Boss>();
-                        if (e)
+                        Enemy enemy = h.transform.gameObject.GetComponent<Enemy>();
+                        Boss boss = h.transform.gameObject.GetComponent<Boss>();
+                        if (enemy)
                         {
                             // Damage is per second: multiplying by the step length means 10 damage
                             // deals about 10 per second while an enemy stays in the beam.
-                            e.TakeDamage(damage * Time.fixedDeltaTime);
+                            enemy.TakeDamage(damage * Time.fixedDeltaTime);
                         }
-                        else if (b)
+                        else if (boss)
                         {
-                            b.TakeDamage(damage * Time.fixedDeltaTime);
-                        };
+                            boss.TakeDamage(damage * Time.fixedDeltaTime);
+                        }
                     }
                 }
             }
         } else
         {
-            RaycastHit2D[] collider = Physics2D.CircleCastAll(transform.position, castSize, Vector2.left, 100, LM);
-            foreach (RaycastHit2D h in collider)
+            RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, castSize, Vector2.left, 100, LM);
+            foreach (RaycastHit2D h in hits)
             {
                 if (h.collider != null)
                 {

@@ -13,8 +13,7 @@ public class UpgradeArmor : UpgradeBase {
     /// addArmor {0, 1.5} at level 1 gives 3.5.
     /// </summary>
     public override void ApplyUpgrade(GameSaveManager.SerializableGameData gameData, int level) {
-        int index = level;
-        gameData.currentArmor = gameData.baseArmor + addArmor[index];
+        gameData.currentArmor = gameData.baseArmor + addArmor[level];
     }
 
     public override string GetUpgradeInfo(int level) {

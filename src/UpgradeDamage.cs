@@ -13,8 +13,7 @@ public class UpgradeDamage : UpgradeBase {
     /// Overwrites rather than adds, so repeated calls do not stack.
     /// </summary>
     public override void ApplyUpgrade(GameSaveManager.SerializableGameData gameData, int level) {
-        int index = level;
-        gameData.currentDamage = gameData.baseDamage + addDamage[index];
+        gameData.currentDamage = gameData.baseDamage + addDamage[level];
     }
 
     public override string GetUpgradeInfo(int level) {

@@ -14,8 +14,7 @@ public class UpgradeEnergyRegen : UpgradeBase {
     /// entries {0, 0.5} at level 1 gives 1.5; the value is replaced, never accumulated.
     /// </summary>
     public override void ApplyUpgrade(GameSaveManager.SerializableGameData gameData, int level) {
-        int index = level;
-        gameData.currentEnergyRegen = gameData.baseEnergyRegen + addedEneryRegen[index];
+        gameData.currentEnergyRegen = gameData.baseEnergyRegen + addedEneryRegen[level];
     }
 
     public override string GetUpgradeInfo(int level) {

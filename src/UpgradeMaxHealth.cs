@@ -14,8 +14,7 @@ public class UpgradeMaxHealth : UpgradeBase {
     /// addedMaxHealth {0, 25} at level 1 gives 125.
     /// </summary>
     public override void ApplyUpgrade(GameSaveManager.SerializableGameData gameData, int level) {
-        int index = level;
-        gameData.currentMaxHealth = gameData.baseHealth + addedMaxHealth[index];
+        gameData.currentMaxHealth = gameData.baseHealth + addedMaxHealth[level];
     }
 
     public override string GetUpgradeInfo(int level) {

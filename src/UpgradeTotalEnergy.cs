@@ -14,8 +14,7 @@ public class UpgradeTotalEnergy : UpgradeBase {
     /// entries {0, 20} at level 1 gives 70.
     /// </summary>
     public override void ApplyUpgrade(GameSaveManager.SerializableGameData gameData, int level) {
-        int index = level;
-        gameData.currentTotalEnergy = gameData.baseTotalEnergy + addedTotalEnergy[index];
+        gameData.currentTotalEnergy = gameData.baseTotalEnergy + addedTotalEnergy[level];
     }
 
     public override string GetUpgradeInfo(int level) {

@@ -14,17 +14,14 @@ public class touchManager : MonoBehaviour {
 	public bool fireHeld;
 	public bool firePressed;
 
-	private bool heldShip = false;
 	public GameObject playerShip;
 
 	public List<Vector2> allTouchPositions = new List<Vector2>();
 	public List<Vector2> allTouchDelta = new List<Vector2>();
 
-	private Vector3 pos;
-	private Vector3 pos2;
+	private Vector3 screenPos;
 
 	private Vector3 realWorldPos;
-    private Vector3 realWorldPos2;
     
 	public Vector2 touchedPosition;
 	public Vector2 touchedPosition2;
@@ -34,11 +31,11 @@ public class touchManager : MonoBehaviour {
 	int whichFingerMoving = 0;
 
 	private bool gameStarted = false;
-	ShipMovement SM;
+	ShipMovement shipMovement;
 	private void Start () {
 		
 		playerShip = GameObject.Find("Ship");
-        SM = playerShip.GetComponent<ShipMovement>();
+        shipMovement = playerShip.GetComponent<ShipMovement>();
         // Two slots are pre-filled so indices 0 and 1 can be written directly. The loops stop at
         // allTouchPositions.Count, so any finger or button past the second is ignored.
         allTouchPositions.Add(Vector2.zero);
@@ -81,8 +78,8 @@ public class touchManager : MonoBehaviour {
 				
 				if (Input.GetTouch(i).phase == TouchPhase.Began) {
                     
-					pos = Input.GetTouch(i).position;
-					realWorldPos = Camera.main.ScreenToWorldPoint(pos);
+					screenPos = Input.GetTouch(i).position;
+					realWorldPos = Camera.main.ScreenToWorldPoint(screenPos);
 					
 					touchedPosition.x = realWorldPos.x;
 					touchedPosition.y = realWorldPos.y;
@@ -90,8 +87,8 @@ public class touchManager : MonoBehaviour {
 				}
 				else if (Input.GetTouch(i).phase == TouchPhase.Moved) {
                    
-					pos = Input.GetTouch(i).position;
-                    realWorldPos = Camera.main.ScreenToWorldPoint(pos);
+					screenPos = Input.GetTouch(i).position;
+                    realWorldPos = Camera.main.ScreenToWorldPoint(screenPos);
 					
 					touchedPosition.x = realWorldPos.x;
 					touchedPosition.y = realWorldPos.y;
@@ -107,7 +104,7 @@ public class touchManager : MonoBehaviour {
 				if (Input.GetTouch(i).phase == TouchPhase.Began) {
 					// Only the timeScale assignment is conditional. The raycast below runs for
 					// every new touch, even when the ship is dead or the level is won.
-					if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !SM.Won)
+					if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !shipMovement.Won)
 					Time.timeScale = 1f;
 					// A zero-direction ray acts as a point test at the touch position.
 					RaycastHit2D hit = Physics2D.Raycast(allTouchPositions[i], Vector2.zero);
@@ -118,7 +115,6 @@ public class touchManager : MonoBehaviour {
 							playerShip.GetComponent<ShipMovement>().touchingShip = true;
 							whichFingerMoving = i;
 							playerShip.GetComponent<ShipMovement>().whichFingerIsHolding = whichFingerMoving;
-							heldShip = true;
 						}
 					}
 				}
@@ -127,7 +123,7 @@ public class touchManager : MonoBehaviour {
 				else if (whichFingerMoving < Input.touchCount && Input.GetTouch(whichFingerMoving).phase == TouchPhase.Ended && gameStarted) {
 					// The release test reads the finger recorded in whichFingerMoving, not finger
 					// i, so any pass of the loop can clear the hold.
-					if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !SM.Won)
+					if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !shipMovement.Won)
 					{
 					Time.timeScale = 0.25f;
 					while (Time.timeScale > 0.25f) {
@@ -136,7 +132,6 @@ public class touchManager : MonoBehaviour {
 					playerShip.GetComponent<ShipMovement>().touchingShip = false;
 					// 9999 marks that no finger is holding the ship.
 					playerShip.GetComponent<ShipMovement>().whichFingerIsHolding = 9999;
-					heldShip = false;
 				}
 
 				//Press and hold stuff
@@ -191,8 +186,8 @@ public class touchManager : MonoBehaviour {
 		
 		for (int i = 0; i < 3 && i < allTouchPositions.Count; i++) {
 			if (Input.GetMouseButton(i)) {
-				pos = Input.mousePosition;
-				realWorldPos = Camera.main.ScreenToWorldPoint(pos);
+				screenPos = Input.mousePosition;
+				realWorldPos = Camera.main.ScreenToWorldPoint(screenPos);
 			
 				touchedPosition.x = realWorldPos.x;
 				touchedPosition.y = realWorldPos.y;
@@ -206,7 +201,7 @@ public class touchManager : MonoBehaviour {
 			if (Input.GetMouseButtonDown(i))
 			{
 				allTouchDelta[i] = Vector2.zero;
-				if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !SM.Won)
+				if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !shipMovement.Won)
 					Time.timeScale = 1f;
 				RaycastHit2D hit = Physics2D.Raycast(allTouchPositions[i], Vector2.zero);
 				
@@ -218,13 +213,12 @@ public class touchManager : MonoBehaviour {
 						playerShip.GetComponent<ShipMovement>().touchingShip = true;
 						whichFingerMoving = i;
 						playerShip.GetComponent<ShipMovement>().whichFingerIsHolding = whichFingerMoving;
-						heldShip = true;
 					}
 				}
 			}
 			else if (Input.GetMouseButtonUp(i)&&gameStarted) {
 
-				if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !SM.Won) {
+				if (!playerShip.GetComponent<ShipStats>().Dead && playerShip.GetComponent<ShipMovement>().controlable && !shipMovement.Won) {
 					Time.timeScale = 0.25f;
 					while (Time.timeScale>0.25f) {
 						Time.timeScale -= 0.25f * Time.deltaTime;
@@ -232,7 +226,6 @@ public class touchManager : MonoBehaviour {
 				}
 				playerShip.GetComponent<ShipMovement>().touchingShip = false;
 				playerShip.GetComponent<ShipMovement>().whichFingerIsHolding = 9999;
-				heldShip = false;
 
 			}
 

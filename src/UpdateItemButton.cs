@@ -68,7 +68,6 @@ public class UpdateItemButton : MonoBehaviour {
 	// The reference to the Upgrade Menu Controller
 	protected UpdateMenuUI MenuUI;
 
-	private Color myColor;
     
 	// Initialization of the script
     void Start()

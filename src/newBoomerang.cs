@@ -7,7 +7,6 @@ public class newBoomerang : MonoBehaviour {
 	public float frequency = 20f; //Speed of sine movement
 	public float magnitude = 0.5f; //Size of sine movement
 	Vector3 pos;
-	bool yesSin = false;
 
 	float actualMag = 0;
 

@@ -41,12 +41,12 @@ public class UpgradeButton : MonoBehaviour {
         }
         else
         {
-            bool CanLevelUp = currentLevel <= maxLevel;
-            bool hasEnoughMoney = CanLevelUp ? upgrade.HasEnoughMoney(currentLevel + 1) : false;
+            bool canLevelUp = currentLevel <= maxLevel;
+            bool hasEnoughMoney = canLevelUp ? upgrade.HasEnoughMoney(currentLevel + 1) : false;
             costText.text = upgrade.CurrentCost(currentLevel + 1).ToString();
             // The callback checks hasEnoughMoney again, so confirming with too little money does
             // nothing.
-            confirmPanelRef.OpenConfirmPanel(upgrade.upgradeImage, upgrade.upgradeName, upgrade.upgradeDescription, CanLevelUp ? (hasEnoughMoney ? "升级" : "金币不足") : null, "返回", () =>
+            confirmPanelRef.OpenConfirmPanel(upgrade.upgradeImage, upgrade.upgradeName, upgrade.upgradeDescription, canLevelUp ? (hasEnoughMoney ? "升级" : "金币不足") : null, "返回", () =>
             {
                 if (hasEnoughMoney)
                 {

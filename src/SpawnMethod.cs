@@ -29,20 +29,20 @@ public class SpawnMethod:MonoBehaviour
     protected int ExistingEnemiesCount()
     {
         // A type with no entry yet counts as zero live enemies.
-        if (!this.waveRef.managerRef.MaxEnemies.ContainsKey(this.enemyPrefScript.enemyType))
+        if (!this.waveRef.managerRef.EnemiesOnScreen.ContainsKey(this.enemyPrefScript.enemyType))
             return 0;
 
-        var sameTypeEnemies = this.waveRef.managerRef.MaxEnemies[this.enemyPrefScript.enemyType];
+        var sameTypeEnemies = this.waveRef.managerRef.EnemiesOnScreen[this.enemyPrefScript.enemyType];
         return sameTypeEnemies.Count;
     }
 
     protected bool CheckOverlaping(Vector2 newPos, float radius)
     {
         // Only enemies of the same type are checked. newPos is compared with z = 0.
-        if (!this.waveRef.managerRef.MaxEnemies.ContainsKey(this.enemyPrefScript.enemyType))
+        if (!this.waveRef.managerRef.EnemiesOnScreen.ContainsKey(this.enemyPrefScript.enemyType))
             return false;
 
-        var sameTypeEnemies = this.waveRef.managerRef.MaxEnemies[this.enemyPrefScript.enemyType];
+        var sameTypeEnemies = this.waveRef.managerRef.EnemiesOnScreen[this.enemyPrefScript.enemyType];
         for (int i = 0; i < sameTypeEnemies.Count; i++)
         {
             if (Vector3.Distance(sameTypeEnemies[i].transform.position, newPos) < radius)

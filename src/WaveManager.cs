@@ -21,7 +21,7 @@ public class WaveManager : MonoBehaviour
     public List<Wave> waves = new List<Wave>();
     public float totalLevelTime;
     public float totalTimeUsed;
-    public Dictionary<string, List<GameObject>> MaxEnemies = new Dictionary<string, List<GameObject>>();
+    public Dictionary<string, List<GameObject>> EnemiesOnScreen = new Dictionary<string, List<GameObject>>();
 
     void Awake()
     {
@@ -59,18 +59,18 @@ public class WaveManager : MonoBehaviour
 
     public void AddToScreenList(string enemyType, GameObject enemy)
     {
-        if (!MaxEnemies.ContainsKey(enemyType))
+        if (!EnemiesOnScreen.ContainsKey(enemyType))
         {
-            MaxEnemies[enemyType] = new List<GameObject>();
+            EnemiesOnScreen[enemyType] = new List<GameObject>();
         }
-        MaxEnemies[enemyType].Add(enemy);
+        EnemiesOnScreen[enemyType].Add(enemy);
     }
 
     public void RemoveFromScreenList(string enemyType, GameObject enemy)
     {
-        if (MaxEnemies.ContainsKey(enemyType))
+        if (EnemiesOnScreen.ContainsKey(enemyType))
         {
-            MaxEnemies[enemyType].Remove(enemy);
+            EnemiesOnScreen[enemyType].Remove(enemy);
         }
     }
 }

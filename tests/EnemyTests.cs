@@ -58,7 +58,7 @@ public abstract class FoeTest : GameTest
         s.spawnRangeBottomLeft = s.spawnRangeUpRight = new Vector2(x, y);
         waves.waves.Add(new WaveManager.Wave { waveLength = 999, spawnMethods = { s } });
         Host.Step();
-        return waves.MaxEnemies[prefab.enemyType][0].GetComponent<T>();
+        return waves.EnemiesOnScreen[prefab.enemyType][0].GetComponent<T>();
     }
 
     protected BombardierBalloon Bomber(EnemyBulletRegular shot, float x, float y, float minY, float speed, float pause = 1)
@@ -129,7 +129,7 @@ public class EnemyTests : FoeTest
         Assert.Equal("+10", Find("Worth").GetComponentInChildren<TextMesh>().text);
         Assert.Equal(10, InGameMenu.Instance.currencySumThisRun);
         Assert.True(Find("HealthPickup"));
-        Assert.Empty(waves.MaxEnemies["FlyingFish"]);
+        Assert.Empty(waves.EnemiesOnScreen["FlyingFish"]);
         var gem = GameObject.Find("Gem").transform;
         var x = gem.position.x;
         Assert.True(Find("Explosion"));
@@ -229,7 +229,7 @@ public class EnemyTests : FoeTest
         Run(1);
         Assert.Equal(2, Shots().Length);
         Until(() => !e);
-        Assert.Empty(waves.MaxEnemies["Crow"]);
+        Assert.Empty(waves.EnemiesOnScreen["Crow"]);
     }
 
     void Flak()
@@ -417,7 +417,7 @@ public class EnemyTests : FoeTest
             return !e && Time.time > 7;
         });
         Assert.Equal(1, gone);
-        Assert.Empty(waves.MaxEnemies["FlyingFish"]);
+        Assert.Empty(waves.EnemiesOnScreen["FlyingFish"]);
         Assert.NotEmpty(shots);
         Assert.All(shots, s => Assert.False(s));
     }

@@ -19,7 +19,7 @@ public class WaveLevelTests : GameTest
         waves.waves.Add(new WaveManager.Wave { waveLength = 60, spawnMethods = { spawn } });
 
         Grab(ship);
-        var fish = waves.MaxEnemies["FlyingFish"][0].GetComponent<FlyingFishFighter>();
+        var fish = waves.EnemiesOnScreen["FlyingFish"][0].GetComponent<FlyingFishFighter>();
         Assert.True(ship.GetComponent<ShipMovement>().touchingShip);
 
         Assert.True(Host.StepUntil(() =>
@@ -30,7 +30,7 @@ public class WaveLevelTests : GameTest
         Assert.True(fish.health <= 0);
         Assert.Equal(110, GameSaveManager.Instance.Currency);
         Assert.Equal(10, InGameMenu.Instance.currencySumThisRun);
-        Assert.Empty(waves.MaxEnemies["FlyingFish"]);
+        Assert.Empty(waves.EnemiesOnScreen["FlyingFish"]);
         Assert.Empty(Host.Errors);
     }
 
@@ -85,13 +85,13 @@ public class WaveLevelTests : GameTest
         Assert.Equal(5, bar.maxValue);
         Assert.Equal("1", label.text);
         Until(2.9f);
-        Assert.Single(wm.MaxEnemies["A"]);
-        Assert.False(wm.MaxEnemies.ContainsKey("B"));
+        Assert.Single(wm.EnemiesOnScreen["A"]);
+        Assert.False(wm.EnemiesOnScreen.ContainsKey("B"));
         Assert.Equal("2", label.text);
         Assert.Equal(Time.time, bar.value, 0.02f);
         Assert.True(Host.StepUntil(() => ship.GetComponent<ShipMovement>().Won, 9999));
         Assert.Equal(5, Time.time, 0.02f);
-        Assert.Equal(3, wm.MaxEnemies["B"].Count);
+        Assert.Equal(3, wm.EnemiesOnScreen["B"].Count);
         Host.Step(600);
         Assert.Equal(5, bar.value);
         Assert.True(InGameMenu.Instance.wonButtonRef.activeSelf);
@@ -108,9 +108,9 @@ public class WaveLevelTests : GameTest
         u.overlabCheckRadius = 2;
         var counts = new int[5];
         Host.StepSeconds(0.5f);
-        for (int i = 0; i < 5; i++, Host.StepSeconds(1)) counts[i] = wm.MaxEnemies["P"].Count;
+        for (int i = 0; i < 5; i++, Host.StepSeconds(1)) counts[i] = wm.EnemiesOnScreen["P"].Count;
         Assert.Equal(new[] { 1, 2, 3, 3, 3 }, counts);
-        var all = wm.MaxEnemies["P"];
+        var all = wm.EnemiesOnScreen["P"];
         Assert.Equal(3, GameObject.FindGameObjectsWithTag("Enemy").Length);
         foreach (var e in all)
         {
@@ -130,10 +130,10 @@ public class WaveLevelTests : GameTest
         Host.StepSeconds(0.49f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
         Host.StepSeconds(0.02f);
-        Assert.Single(wm.MaxEnemies["P"]);
+        Assert.Single(wm.EnemiesOnScreen["P"]);
         Host.StepSeconds(0.5f);
-        var first = wm.MaxEnemies["P"].ToList();
-        for (int i = 0; i < 240; i++, Host.Step()) Assert.Equal(2, wm.MaxEnemies["P"].Count);
+        var first = wm.EnemiesOnScreen["P"].ToList();
+        for (int i = 0; i < 240; i++, Host.Step()) Assert.Equal(2, wm.EnemiesOnScreen["P"].Count);
         Assert.All(first, e => Assert.False(e));
         Assert.Empty(Host.Errors);
     }

@@ -52,7 +52,7 @@ public class SandpiperSniper: Enemy
 			Vector2 posDif = playerCords - gunCords;
 			// Atan only covers -90° to 90°, so 180° is added when the player is to the left. If
 			// the x difference is 0, the float division gives infinity and Atan returns ±90°.
-			float deg = 57.29578f * Mathf.Atan(posDif.y / posDif.x);
+			float deg = Mathf.Rad2Deg * Mathf.Atan(posDif.y / posDif.x);
 			if (posDif.x < 0f)
 			{
 				deg += 180f;

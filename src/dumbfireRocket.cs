@@ -16,8 +16,7 @@ public class dumbfireRocket : MonoBehaviour {
     void Start()
     {
         rb = gameObject.GetComponent<Rigidbody2D>();
-        // Rockets scale more gently than bullets: damage level 7 gives a multiplier of 2; if
-        // CurrentDamage is an integer, the division truncates in steps.
+        // Rockets scale more gently than bullets: damage level 7 gives a multiplier of 2.
         damage *= ((GameSaveManager.Instance.CurrentDamage - 1) / (6)) + 1 ;
         damage *= Difficulty.damage;
     }

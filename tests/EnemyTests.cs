@@ -121,10 +121,11 @@ public class EnemyTests : FoeTest
         Assert.Equal(Color.red, e.damageSprite.color);
         Run(.1f);
         Assert.Equal(Color.white, e.damageSprite.color);
-        // A rocket blast and a bullet in the same frame.
-        e.TakeDamage(9);
-        e.TakeDamage(9);
-        Host.Step();
+        // Two shots reach it in the same physics step.
+        var shot = Scenes.PlayerBullet();
+        shot.GetComponent<BulletScript>().damage = 9;
+        for (int i = 0; i < 2; i++) Object.Instantiate(shot, e.transform.position, Quaternion.identity);
+        Host.Step(2);
         Assert.False(e);
         Assert.Equal("+10", Find("Worth").GetComponentInChildren<TextMesh>().text);
         Assert.Equal(10, InGameMenu.Instance.currencySumThisRun);
